@@ -1,0 +1,33 @@
+using zaltanix.tutorial;
+using zaltanix.tutorial.actions;
+using HutongGames.PlayMaker;
+using UnityEngine;
+
+namespace zaltanix.idlechoco
+{
+    /// <summary>
+    /// Resumes the tutorial when saved progress is at most maxProgressLevel and the tutorial is not
+    /// finished (100000).
+    /// </summary>
+    [ActionCategory("MainTutorialResume")]
+    public class ProgressResumeStep : ResumableTutorialStep
+    {
+        public FsmInt maxProgressLevel;
+
+        public override bool ShouldResume()
+        {
+            var ctrl = Owner.GetComponent<TutorialController>();
+            var progress = ctrl.GetProgress();
+            if (progress <= maxProgressLevel.Value && progress != 100000)
+            {
+                return true;
+            }
+            return false;
+        }
+    }
+
+    public class MainTutorialResumeActions : MonoBehaviour
+    {
+        
+    }
+}
