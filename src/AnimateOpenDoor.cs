@@ -1,7 +1,5 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
-using Zaltanix.Utils.ObjectPools;
-using Zaltanix.Utils.StandardFlow.Systems;
 
 namespace zaltanix.idlechoco
 {

@@ -2,9 +2,6 @@ using UnityEngine;
 using HutongGames.PlayMaker;
 using zaltanix.coreserver.controllers;
 using zaltanix.tutorial.actions;
-using Zaltanix.Core.Game.Base.Model.Farms;
-using Zaltanix.Utils.ObjectPools;
-using Zaltanix.Utils.StandardFlow.Systems;
 
 namespace zaltanix.idlechoco
 {

@@ -1,4 +1,3 @@
-using zaltanix.select;
 using HutongGames.PlayMaker;
 using UnityEngine;
 

@@ -1331,7 +1331,7 @@ namespace zaltanix.idlechoco
         /// farm. A tier badge fires once per refresh across farms when the tracking dictionary is
         /// given. FARM_TIER_ALL needs every tier complete in one farm.
         /// </summary>
-        public void UnlockFarmTierAchievement(FarmModel farmModel, Dictionary<int, bool> areResearchTiersCompleted, Dictionary<int, bool> areResearchTiersAlreadyAchieved)
+        public void UnlockFarmTierAchievement(FarmModel farmModel, Dictionary<int, bool> areResearchTiersCompleted, Dictionary<int, bool> areResearchTiersAlreadyAchieved = null)
         {
             // Tiers are numbered 1 to the tier count, and research tiers are expected to fall in
             // that range.

@@ -1,6 +1,5 @@
 using zaltanix.ui;
 using HutongGames.PlayMaker;
-using Zaltanix.Utils;
 
 namespace zaltanix.idlechoco
 {

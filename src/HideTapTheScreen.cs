@@ -1,7 +1,6 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 using zaltanix.ui;
-using Zaltanix.Utils;
 
 namespace zaltanix.idlechoco
 {

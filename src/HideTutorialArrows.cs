@@ -1,7 +1,6 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 using zaltanix.coreserver.controllers;
-using Zaltanix.Utils.EndSession;
 
 namespace zaltanix.idlechoco
 {

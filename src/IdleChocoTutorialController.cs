@@ -4,8 +4,6 @@ using zaltanix.tutorial;
 using zaltanix.ui;
 using HutongGames.PlayMaker;
 using Zaltanix.Kernel;
-using Zaltanix.Utils;
-using Zaltanix.Utils.EndSession;
 using Zenject;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using Zaltanix.Core.Game.Authentication;
-using Zaltanix.Core.Game.Base.Model.Cards;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.Utils;
@@ -12,16 +11,9 @@ using Zenject;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using zaltanix.core.log;
-using C2.Core;
-using C2.DesignPattern;
-using zaltanix.user;
-using zaltanix.localsave;
 using zaltanix.corebase.user;
 using zaltanix.coreserver.controllers;
-using zaltanix.corebase.data;
 using zaltanix.ui;
-using zaltanix.ads;
 using System.Collections.Generic;
 using Zaltanix.Core.Game.AssetsProviders;
 

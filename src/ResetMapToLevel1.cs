@@ -1,10 +1,5 @@
-using Zaltanix.Core.Game.Base.Model.Drones;
-using Zaltanix.Core.Game.Base.Model.Farms;
-using Zaltanix.Utils.ObjectPools;
-using zaltanix.drones;
 using UnityEngine;
 using HutongGames.PlayMaker;
-using Zaltanix.Utils.StandardFlow.Systems;
 
 namespace zaltanix.idlechoco
 {

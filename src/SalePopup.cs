@@ -291,7 +291,7 @@ namespace zaltanix.idlechoco
         // end_time and the server timestamp are in the same units; the loop ends on the tick where
         // the difference reaches zero or below, after showing that value.
         timeLeft = this.saleDynamicModel.end_time - timestamp;
-        this.timeLeftLabel.text = timeLeft.ToCronometer(TIME_UNIT.HOUR, TIME_UNIT.SECOND);
+        this.timeLeftLabel.text = timeLeft.ToCronometer(ExtensionMethods.TIME_UNIT.HOURS, ExtensionMethods.TIME_UNIT.SECONDS);
         yield return new WaitForSeconds(0.2f);
       }
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using zaltanix.ui;
 using Zaltanix.Kernel;
 using Zaltanix.Messaging;
-using Zaltanix.Util;
 using EasyTouch = HedgehogTeam.EasyTouch.EasyTouch;
 using Gesture = HedgehogTeam.EasyTouch.Gesture;
 using HedgehogTeam.EasyTouch;

@@ -1,4 +1,3 @@
-using Zaltanix.Util;
 using UnityEngine;
 using Zenject;
 

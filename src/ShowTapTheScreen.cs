@@ -1,7 +1,5 @@
-using Zaltanix.Utils.ObjectPools;
 using UnityEngine;
 using HutongGames.PlayMaker;
-using Zaltanix.Utils.StandardFlow.Systems;
 
 namespace zaltanix.idlechoco
 {

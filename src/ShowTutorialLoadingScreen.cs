@@ -1,8 +1,6 @@
 using UnityEngine;
 using HutongGames.PlayMaker;
 using zaltanix.ui;
-using Zaltanix.Utils;
-using Zaltanix.Utils.StandardFlow.Systems;
 
 namespace zaltanix.idlechoco
 {

@@ -2,7 +2,6 @@ using zaltanix.corebase.user;
 using zaltanix.coreserver.controllers;
 using zaltanix.inapp;
 using zaltanix.kernel;
-using zaltanix.notifier;
 using zaltanix.taskmanager;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Core.Game.Base.Model.Sales;
@@ -14,7 +13,6 @@ using System;
 using UnityEngine;
 using Zenject;
 
-using LocaleManager = zaltanix.localization.LocaleSystem;
 
 namespace zaltanix.idlechoco
 {

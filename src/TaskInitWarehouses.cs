@@ -2,7 +2,6 @@ using System;
 using zaltanix.coreserver.calls.gachas;
 using zaltanix.inapp;
 using zaltanix.kernel;
-using zaltanix.notifier;
 using zaltanix.taskmanager;
 using Zaltanix.Core.Game.Base.Warehouses;
 using Zaltanix.Core.Game.Base.Model.Sales;

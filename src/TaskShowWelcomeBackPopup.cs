@@ -1,5 +1,4 @@
 using System.Collections;
-using Zaltanix.Core.Game.Base.Model.Farms;
 using zaltanix.coreserver.controllers;
 using zaltanix.corebase.user;
 using zaltanix.taskmanager;

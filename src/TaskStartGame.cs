@@ -1,18 +1,11 @@
-using analytics;
-using Zaltanix.Frameworks.Faults.Model;
-using Zaltanix.Frameworks.Faults.Services;
 using zaltanix.taskmanager;
 using HutongGames.PlayMaker;
 using System.Collections;
 using System.Collections.Generic;
 using zaltanix.coreserver.controllers;
-using zaltanix.endday;
 using zaltanix.corebase.user;
-using Zaltanix.Core.Game.Base.Model.Base;
-using PlayGamesServices = Zaltanix.Utils.PlayGamesServices;
 using UnityEngine.SceneManagement;
 using Zaltanix.Kernel;
-using Zaltanix.Utils.EndSession;
 using zaltanix.kernel;
 using Zenject;
 

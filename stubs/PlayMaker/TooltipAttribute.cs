@@ -1,0 +1,16 @@
+// Stand-in for the PlayMaker asset: TooltipAttribute (editor help text on actions and their fields).
+using System;
+
+namespace HutongGames.PlayMaker
+{
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class TooltipAttribute : Attribute
+    {
+        public TooltipAttribute(string text)
+        {
+            Text = text;
+        }
+
+        public string Text { get; }
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for the app store's billing: lists the game's products and answers every purchase unpaid unless a test sets paysPurchases.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using Newtonsoft.Json.Linq;
+
+namespace StoreStandIn
+{
+    /// <summary>
+    /// The store's catalogue is the in-apps of the game's static data (sku and pseudoprice, in dollars).
+    /// No payment can be made here: a purchase of a known product is cancelled, of an unknown one failed.
+    /// </summary>
+    public static class AppStore
+    {
+        /// <summary>
+        /// Only a test sets this: purchases of known products are then paid.
+        /// </summary>
+        public static bool paysPurchases;
+
+        public static List<AppStoreProduct> ListProducts()
+        {
+            List<AppStoreProduct> products = new List<AppStoreProduct>();
+            string path = Path.Combine(UnityEngine.Resources.root, "Data", "GameStaticModel.bytes");
+            foreach (JToken inApp in JObject.Parse(File.ReadAllText(path))["in_apps"])
+            {
+                AppStoreProduct product = new AppStoreProduct();
+                product.sku = (string)inApp["sku"];
+                product.priceValue = (decimal)inApp["pseudoprice"];
+                product.currencySymbol = "$";
+                product.price = "$" + product.priceValue.ToString("0.00", CultureInfo.InvariantCulture);
+                products.Add(product);
+            }
+            return products;
+        }
+
+        public static void Purchase(string sku, Action<AppStorePurchaseResult> onFinished)
+        {
+            if (!ListProducts().Exists(product => product.sku == sku))
+                onFinished(AppStorePurchaseResult.Failed);
+            else if (!paysPurchases)
+                onFinished(AppStorePurchaseResult.Cancelled);
+            else
+                onFinished(AppStorePurchaseResult.Paid);
+        }
+    }
+}
