@@ -125,6 +125,7 @@ namespace GooglePlayGames
 
         private void Store()
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(_path));
             File.WriteAllText(_path, _state.ToString(Formatting.Indented));
         }
     }

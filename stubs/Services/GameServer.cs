@@ -238,6 +238,7 @@ namespace GameServerStandIn
 
         private static void Store()
         {
+            Directory.CreateDirectory(Path.GetDirectoryName(_path));
             File.WriteAllText(_path, _state.ToString(Formatting.Indented));
         }
     }
