@@ -1,0 +1,10 @@
+namespace zaltanix.coreserver.calls
+{
+    public class GeoIpResult
+    {
+        /// <summary>
+        /// Two-letter country code.
+        /// </summary>
+        public string country;
+    }
+}

@@ -1,0 +1,19 @@
+using Zaltanix.Messaging;
+
+namespace zaltanix.kernel
+{
+    /// <summary>
+    /// Sent when logging in, registering or loading the save failed.
+    /// </summary>
+    public class LoginErrorEvent : IMessageBusEvent
+    {
+        public readonly int result;
+        public readonly ErrorCodes errorCode;
+
+        public LoginErrorEvent(int result, ErrorCodes errorCode)
+        {
+            this.result = result;
+            this.errorCode = errorCode;
+        }
+    }
+}
