@@ -1,0 +1,9 @@
+namespace zaltanix.idlechoco
+{
+    /// <summary>
+    /// The laboratory a farm's scientists work in. CharacterSystem only hands it around.
+    /// </summary>
+    public class LaboratoryStaticModel
+    {
+    }
+}

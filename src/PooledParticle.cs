@@ -1,0 +1,63 @@
+using UnityEngine;
+
+namespace zaltanix.idlechoco
+{
+    /// <summary>
+    /// A pooled map effect. Once its effect has played and stopped it goes back to the pool by
+    /// itself; a one-shot effect (duration above 0) stops by itself after duration seconds.
+    /// </summary>
+    public class PooledParticle : MonoBehaviour
+    {
+        public ParticleSystem effect;
+
+        /// <summary>
+        /// Seconds the effect plays before it stops by itself; 0 plays until stopped.
+        /// </summary>
+        public float duration;
+
+        private float _timeLeft;
+        private bool _wasPlaying;
+
+        /// <summary>
+        /// Moves the effect under parent, onto its position.
+        /// </summary>
+        public void SetParentTransform(Transform parent)
+        {
+            transform.SetParent(parent, false);
+            transform.localPosition = Vector3.zero;
+            transform.localRotation = Quaternion.identity;
+            transform.localScale = Vector3.one;
+        }
+
+        private void Update()
+        {
+            if (effect.isPlaying)
+            {
+                if (!_wasPlaying)
+                {
+                    _wasPlaying = true;
+                    _timeLeft = duration;
+                }
+                else if (duration > 0f)
+                {
+                    _timeLeft -= Time.deltaTime;
+                    if (_timeLeft <= 0f)
+                    {
+                        effect.Stop();
+                    }
+                }
+            }
+
+            if (_wasPlaying && !effect.isPlaying)
+            {
+                _wasPlaying = false;
+                ReturnToPool();
+            }
+        }
+
+        protected virtual void ReturnToPool()
+        {
+            GameObjectPool.instance.unloadObject(gameObject);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace zaltanix.idlechoco
+{
+    public class ResearchDynamicModel
+    {
+        public string templateId;
+        public int level;
+    }
+}

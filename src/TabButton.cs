@@ -1,0 +1,10 @@
+namespace zaltanix.idlechoco
+{
+    /// <summary>
+    /// A tab of the shipping depot popup for one farm.
+    /// </summary>
+    public class TabButton : RadioButton
+    {
+        public FarmModel farmModel { get; set; }
+    }
+}
