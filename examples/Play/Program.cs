@@ -1,34 +1,236 @@
 using System;
 using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using HedgehogTeam.EasyTouch;
+using HutongGames.PlayMaker;
+using TMPro;
 using UnityEngine;
+using zaltanix.idlechoco;
+using zaltanix.input;
+using zaltanix.ui;
+using Zenject;
 
 namespace Play
 {
     /// <summary>
-    /// The console host: plays the engine's part by running frames at 1/60 s and reading commands.
+    /// The console host: plays the engine's part. It boots the game, runs frames at 1/60 s and
+    /// reads one command a line from standard input (see the README).
     /// </summary>
     public static class Program
     {
-        private const float FRAME = 1f / 60f;
+        public const float FRAME = 1f / 60f;
+
+        private static DiContainer _container;
+        private static bool _paused;
 
         public static void Main(string[] args)
         {
+            string dataPath = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "data");
+            _container = GameInstaller.Install(dataPath);
+            RunFrames(1f);
+
             string line;
-            while ((line = Console.ReadLine()) != null)
+            while (!Application.isQuitRequested && (line = Console.ReadLine()) != null)
             {
                 string[] parts = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length == 0) continue;
-                if (parts[0] == "quit") break;
-                if (parts[0] == "wait" && parts.Length > 1)
+                try
                 {
-                    float seconds = float.Parse(parts[1], CultureInfo.InvariantCulture);
-                    for (float t = 0; t < seconds; t += FRAME) FrameLoop.RunFrame(FRAME);
+                    Execute(parts);
                 }
-                else
+                catch (Exception e)
                 {
-                    Console.WriteLine("Error: unknown command: " + line);
+                    Console.WriteLine("Error: " + (e.InnerException ?? e).Message);
                 }
             }
+            if (!Application.isQuitRequested) Application.Quit();
+        }
+
+        public static void RunFrames(float seconds)
+        {
+            if (_paused)
+            {
+                FrameLoop.AdvanceClock(seconds);
+                return;
+            }
+            int frames = Mathf.Max(1, (int)Math.Round(seconds / FRAME));
+            for (int i = 0; i < frames && !Application.isQuitRequested; i++) FrameLoop.RunFrame(FRAME);
+        }
+
+        private static void Execute(string[] parts)
+        {
+            switch (parts[0])
+            {
+                case "wait":
+                    RunFrames(float.Parse(parts[1], CultureInfo.InvariantCulture));
+                    break;
+                case "tap":
+                    EasyTouch.RaiseSimpleTap(TapPoint(parts[1]));
+                    RunFrames(FRAME);
+                    break;
+                case "hold":
+                    Vector2 point = TapPoint(parts[1]);
+                    int frames = (int)Math.Round(float.Parse(parts[2], CultureInfo.InvariantCulture) / FRAME);
+                    for (int i = 0; i < frames; i++)
+                    {
+                        EasyTouch.RaiseTouchDown(point);
+                        FrameLoop.RunFrame(FRAME);
+                    }
+                    EasyTouch.RaiseTouchUp(point);
+                    break;
+                case "click":
+                    Click(parts[1], parts[2], parts.Length > 3 ? parts[3] : null);
+                    break;
+                case "action":
+                    RunAction(parts);
+                    break;
+                case "pause":
+                    _paused = true;
+                    FrameLoop.SetPaused(true);
+                    break;
+                case "resume":
+                    _paused = false;
+                    FrameLoop.SetPaused(false);
+                    break;
+                case "back":
+                    NativeBackButtonController.OnBackButton();
+                    break;
+                case "show":
+                    Console.Write(Show(_container));
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    throw new ArgumentException("unknown command: " + parts[0]);
+            }
+        }
+
+        /// <summary>
+        /// An active object by name, or by a path of names with '/' from any object.
+        /// </summary>
+        public static GameObject FindObject(string path)
+        {
+            string[] names = path.Split('/');
+            foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject))
+            {
+                if (root.name != names[0] || !root.activeInHierarchy) continue;
+                Transform found = root.transform;
+                for (int i = 1; i < names.Length && found != null; i++) found = found.Find(names[i]);
+                if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
+            }
+            throw new ArgumentException("no visible object " + path);
+        }
+
+        /// <summary>
+        /// The screen point of an object's collider (screen x,y = world x,y).
+        /// </summary>
+        public static Vector2 TapPoint(string path)
+        {
+            Collider collider = FindObject(path).GetComponentInChildren<Collider>();
+            if (collider == null) throw new ArgumentException("no collider on " + path);
+            Vector3 position = collider.transform.position;
+            return new Vector2(position.x, position.y);
+        }
+
+        /// <summary>
+        /// A button press: calls that public handler on a component of the visible object, through
+        /// the input module's filter, standing in for the inspector's button wiring.
+        /// </summary>
+        public static void Click(string path, string methodName, string argument)
+        {
+            GameObject target = FindObject(path);
+            if (!_container.Resolve<FilteredInputModule>().CanClick(target))
+            {
+                Console.WriteLine("(click ignored: input is filtered)");
+                return;
+            }
+            foreach (Component component in target.GetComponents<Component>())
+            {
+                MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                    .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1));
+                if (method == null) continue;
+                object[] values = argument == null ? new object[0]
+                    : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+                method.Invoke(component, values);
+                return;
+            }
+            throw new ArgumentException("no handler " + methodName + " on " + path);
+        }
+
+        /// <summary>
+        /// Runs one tutorial action on the main tutorial controller, its fields set from FIELD=VALUE.
+        /// </summary>
+        private static void RunAction(string[] parts)
+        {
+            Type type = typeof(GameController).Assembly.GetType("zaltanix.idlechoco." + parts[1]);
+            if (type == null || !typeof(FsmStateAction).IsAssignableFrom(type))
+                throw new ArgumentException("no action " + parts[1]);
+            FsmStateAction action = (FsmStateAction)Activator.CreateInstance(type);
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
+            {
+                // As PlayMaker's own data would be: an FsmString with an empty value where none is given.
+                if (field.FieldType == typeof(FsmString)) field.SetValue(action, (FsmString)"");
+            }
+            for (int i = 2; i < parts.Length; i++)
+            {
+                string[] pair = parts[i].Split('=', 2);
+                FieldInfo field = type.GetField(pair[0], BindingFlags.Public | BindingFlags.Instance)
+                    ?? throw new ArgumentException("no field " + pair[0] + " on " + parts[1]);
+                field.SetValue(action, ParseValue(field.FieldType, pair[1]));
+            }
+            GameObject owner = _container.Resolve<GameController>().mainTutorial.gameObject;
+            PlayMakerFSM fsm = owner.GetComponent<PlayMakerFSM>() ?? owner.AddComponent<PlayMakerFSM>();
+            fsm.Run(action);
+        }
+
+        private static object ParseValue(Type type, string text)
+        {
+            if (type == typeof(FsmString)) return (FsmString)text;
+            if (type == typeof(FsmInt)) return (FsmInt)int.Parse(text, CultureInfo.InvariantCulture);
+            if (type == typeof(FsmVector3))
+            {
+                float[] v = text.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+                return (FsmVector3)new Vector3(v[0], v[1], v[2]);
+            }
+            if (type.IsEnum) return Enum.Parse(type, text);
+            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// What the screen holds: each visible menu with its active texts, the money, and on the
+        /// map each farm's plants and its staff with their current action.
+        /// </summary>
+        public static string Show(DiContainer container)
+        {
+            StringBuilder text = new StringBuilder();
+            foreach (BasicMenu menu in container.Resolve<MenuProvider>().menus.Where(m => m.isVisible))
+            {
+                text.AppendLine("[" + menu.name + "]");
+                foreach (TMP_Text label in menu.GetComponentsInChildren<TMP_Text>())
+                {
+                    if (!string.IsNullOrEmpty(label.text)) text.AppendLine("  " + label.name + ": " + label.text);
+                }
+            }
+            GameController gameController = container.Resolve<GameController>();
+            if (gameController.model != null)
+            {
+                text.AppendLine("money: " + gameController.model.currentMoney.ToString("0.##", CultureInfo.InvariantCulture));
+                CharacterSystem characterSystem = container.Resolve<CharacterSystem>();
+                foreach (FarmModel farm in gameController.farmSystem.modelManager.models)
+                {
+                    text.AppendLine("farm " + farm.staticModel.type_index + ": level " + farm.dynamicModel.level
+                        + ", plants " + farm.plants.ToString("0.#", CultureInfo.InvariantCulture)
+                        + "/" + farm.maxPlants.ToString("0", CultureInfo.InvariantCulture));
+                    var staff = characterSystem.characters.Where(c => c.farmModel == farm)
+                        .Select(c => c.type + " (" + c.currentAction + ")");
+                    text.AppendLine("  staff: " + string.Join(", ", staff));
+                }
+            }
+            return text.ToString();
         }
     }
 }
