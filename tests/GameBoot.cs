@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using Play;
+using UnityEngine;
+using zaltanix.idlechoco;
+using zaltanix.kernel;
+using zaltanix.ui;
+using Zenject;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Boots the game the way examples/Play does, in a fresh data folder, and runs its frames.
+    /// </summary>
+    public sealed class GameBoot
+    {
+        public readonly DiContainer container;
+        public readonly string dataPath;
+
+        public GameBoot(string dataPath = null)
+        {
+            this.dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            container = GameInstaller.Install(this.dataPath);
+            Frames(1f);
+        }
+
+        public GameController gameController { get { return container.Resolve<GameController>(); } }
+        public GameModel model { get { return gameController.model; } }
+        public T Resolve<T>() { return container.Resolve<T>(); }
+        public T Menu<T>() where T : BasicMenu { return container.Resolve<MenuProvider>().GetMenuNow<T>(typeof(T).Name); }
+
+        public void Frames(float seconds) { Program.RunFrames(seconds); }
+
+        /// <summary>
+        /// Closes the popups the start opened over the main menu, so the startup runs to its end.
+        /// </summary>
+        public GameBoot CloseStartupPopups()
+        {
+            MenuController menuController = container.Resolve<MenuController>();
+            for (int i = 0; i < 10 && !container.Resolve<Kernel>().isCompleted; i++)
+            {
+                if (menuController.PeekTopPopup() != null) NativeBackButtonController.OnBackButton();
+                Frames(0.5f);
+            }
+            return this;
+        }
+
+        /// <summary>
+        /// A tap through EasyTouch at the object's collider, as the host's tap.
+        /// </summary>
+        public void Tap(string path)
+        {
+            HedgehogTeam.EasyTouch.EasyTouch.RaiseSimpleTap(Program.TapPoint(path));
+            Frames(Program.FRAME);
+        }
+
+        public void Click(string path, string method, string argument = null) { Program.Click(path, method, argument); }
+    }
+}
