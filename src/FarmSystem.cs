@@ -101,6 +101,7 @@ namespace zaltanix.idlechoco
 			_bolt2StaticModel = default;
 			_bolt4StaticModel = default;
 			_bolt50StaticModel = default;
+			modelManager = new ModelManager<FarmModel>();
 			if (_subscription != default)
 			{
 				_userController.UnSubscribeLocal(_subscription);

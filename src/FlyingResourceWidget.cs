@@ -1,15 +1,20 @@
 using System.Collections;
 using UnityEngine;
+using zaltanix.ui;
+using Zenject;
 
 namespace zaltanix.idlechoco
 {
     /// <summary>
-    /// A pooled resource icon that flies from where a purchase was made; it goes back to the widget
-    /// pool when its flight ends.
+    /// A pooled gems icon that flies from where a purchase was made to the main menu's gems label:
+    /// when its flight ends it unlocks that label (the purchase locked it) and goes back to the
+    /// widget pool.
     /// </summary>
     public class FlyingResourceWidget : MonoBehaviour
     {
         public float flightDuration = 1f;
+
+        [Inject] private MenuProvider _menuProvider;
 
         public void Init(Vector3 position)
         {
@@ -21,6 +26,7 @@ namespace zaltanix.idlechoco
         private IEnumerator Fly()
         {
             yield return new WaitForSeconds(flightDuration);
+            _menuProvider.GetMenuNow<MainMenu>("MainMenu").UnlockGems();
             WidgetPool.instance.unloadObject(gameObject);
         }
     }

@@ -616,6 +616,8 @@ namespace zaltanix.idlechoco
                 farmSystem.ResetFarm(farmModel);
             }
             model.silos.silos = 1;
+            // The map is rebuilt from the reset farms: their staff and the one silo.
+            _mapSystem.RefreshMap();
 
             // Seed progress is set before ResetQuestProgress, so an INFINITY_SEEDS quest keeps the
             // new total.

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Base.Model.Sales;
 using Zaltanix.Core.Game.Base.Warehouses;
 using zaltanix.corebase;
@@ -9,7 +10,7 @@ namespace zaltanix.idlechoco
 {
     /// <summary>
     /// The player's server-side data (Resources/Data/GameDynamicModel.bytes for a new user):
-    /// sales on offer, premium researches bought and booster items owned.
+    /// sales on offer, premium researches bought, booster items owned and quest states.
     /// </summary>
     public class GameDynamicModel : IGameDynamicModel
     {
@@ -27,6 +28,10 @@ namespace zaltanix.idlechoco
         /// Booster items owned, amount by booster id.
         /// </summary>
         public Dictionary<string, int> items = new Dictionary<string, int>();
+        /// <summary>
+        /// Quest states kept by the server, by quest id.
+        /// </summary>
+        public Dictionary<string, QuestDynamicModel> quests = new Dictionary<string, QuestDynamicModel>();
 
         [JsonIgnore]
         public IEnumerable<string> Sales

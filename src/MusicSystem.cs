@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Zaltanix.Core.Game.Audio;
 
@@ -20,6 +21,12 @@ namespace zaltanix.idlechoco
         private bool _isEnabled;
 
         public string lastSound { get; private set; }
+
+        /// <summary>
+        /// The sounds played since the last UpdateSystem, in order.
+        /// </summary>
+        public List<string> recentSounds { get; } = new List<string>();
+
         public bool isMusicPlaying { get; private set; }
 
         public void Enable()
@@ -33,6 +40,7 @@ namespace zaltanix.idlechoco
         /// </summary>
         public void UpdateSystem(float deltaTime)
         {
+            recentSounds.Clear();
             RefreshMusic();
         }
 
@@ -79,6 +87,7 @@ namespace zaltanix.idlechoco
             if (!string.IsNullOrEmpty(sound) && !IsMute(AudioSystem.ECategory.AMBIENCE))
             {
                 lastSound = sound;
+                recentSounds.Add(sound);
             }
         }
 

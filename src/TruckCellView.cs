@@ -175,7 +175,7 @@ namespace zaltanix.idlechoco
                 double[] truckPrice = staticModel.truck_prices[truckLevel + 1];
                 int currency = 0;
                 price = truckPrice[currency];
-                price += price - farmModel.vehicleCostMultiplier;
+                price += price * farmModel.vehicleCostMultiplier;
 
                 string unit;
                 string priceStr = price.ToShortUnit(out unit);

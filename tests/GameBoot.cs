@@ -22,7 +22,7 @@ namespace Tests
         public GameBoot(string dataPath = null)
         {
             this.dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-            container = GameInstaller.Install(this.dataPath);
+            container = Program.Boot(this.dataPath);
             Frames(1f);
         }
 

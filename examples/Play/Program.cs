@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -8,6 +9,8 @@ using HedgehogTeam.EasyTouch;
 using HutongGames.PlayMaker;
 using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
+using Zaltanix.Core.Game.Utils;
 using zaltanix.idlechoco;
 using zaltanix.input;
 using zaltanix.ui;
@@ -29,7 +32,7 @@ namespace Play
         public static void Main(string[] args)
         {
             string dataPath = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "data");
-            _container = GameInstaller.Install(dataPath);
+            Boot(dataPath);
             RunFrames(1f);
 
             string line;
@@ -47,6 +50,15 @@ namespace Play
                 }
             }
             if (!Application.isQuitRequested) Application.Quit();
+        }
+
+        /// <summary>
+        /// Boots the game with that data folder; the host's commands act on this game.
+        /// </summary>
+        public static DiContainer Boot(string dataPath)
+        {
+            _container = GameInstaller.Install(dataPath);
+            return _container;
         }
 
         public static void RunFrames(float seconds)
@@ -97,6 +109,7 @@ namespace Play
                     break;
                 case "back":
                     NativeBackButtonController.OnBackButton();
+                    RunFrames(FRAME);
                     break;
                 case "show":
                     Console.Write(Show(_container));
@@ -153,8 +166,11 @@ namespace Play
                 MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                     .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == (argument == null ? 0 : 1));
                 if (method == null) continue;
+                Type parameterType = argument == null ? null : method.GetParameters()[0].ParameterType;
+                // A component parameter (a button passing itself) is given as the path of its object.
                 object[] values = argument == null ? new object[0]
-                    : new[] { Convert.ChangeType(argument, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
+                    : typeof(Component).IsAssignableFrom(parameterType) ? new object[] { FindObject(argument).GetComponent(parameterType) }
+                    : new[] { Convert.ChangeType(argument, parameterType, CultureInfo.InvariantCulture) };
                 method.Invoke(component, values);
                 return;
             }
@@ -162,9 +178,10 @@ namespace Play
         }
 
         /// <summary>
-        /// Runs one tutorial action on the main tutorial controller, its fields set from FIELD=VALUE.
+        /// Runs one tutorial action on the main tutorial controller, its fields set from FIELD=VALUE
+        /// (parts as the host reads them: "action", ACTION, FIELD=VALUE...).
         /// </summary>
-        private static void RunAction(string[] parts)
+        public static void RunAction(string[] parts)
         {
             Type type = typeof(GameController).Assembly.GetType("zaltanix.idlechoco." + parts[1]);
             if (type == null || !typeof(FsmStateAction).IsAssignableFrom(type))
@@ -172,8 +189,9 @@ namespace Play
             FsmStateAction action = (FsmStateAction)Activator.CreateInstance(type);
             foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance))
             {
-                // As PlayMaker's own data would be: an FsmString with an empty value where none is given.
+                // As PlayMaker's own data would be: an FsmString or FsmInt with an empty value where none is given.
                 if (field.FieldType == typeof(FsmString)) field.SetValue(action, (FsmString)"");
+                if (field.FieldType == typeof(FsmInt)) field.SetValue(action, (FsmInt)0);
             }
             for (int i = 2; i < parts.Length; i++)
             {
@@ -191,13 +209,25 @@ namespace Play
         {
             if (type == typeof(FsmString)) return (FsmString)text;
             if (type == typeof(FsmInt)) return (FsmInt)int.Parse(text, CultureInfo.InvariantCulture);
-            if (type == typeof(FsmVector3))
+            if (type == typeof(FsmVector3) || type == typeof(Vector3))
             {
                 float[] v = text.Split(',').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-                return (FsmVector3)new Vector3(v[0], v[1], v[2]);
+                Vector3 vector = new Vector3(v[0], v[1], v[2]);
+                return type == typeof(Vector3) ? (object)vector : (FsmVector3)vector;
             }
             if (type.IsEnum) return Enum.Parse(type, text);
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Whether the farm's kitchen (the cooking controller under its first crop) shows its alert.
+        /// </summary>
+        private static bool KitchenAlert(GameController gameController, FarmModel farm)
+        {
+            if (gameController.mapController == null) return false;
+            CookingController kitchen = gameController.mapController.farms[farm.staticModel.type_index].crops[0]
+                .cropTransform.GetComponentInChildren<CookingController>(true);
+            return kitchen != null && kitchen.alert.activeSelf;
         }
 
         /// <summary>
@@ -214,23 +244,52 @@ namespace Play
                 {
                     if (!string.IsNullOrEmpty(label.text)) text.AppendLine("  " + label.name + ": " + label.text);
                 }
+                foreach (CheckboxButton checkbox in menu.GetComponentsInChildren<CheckboxButton>())
+                {
+                    text.AppendLine("  " + checkbox.name + ": " + (checkbox.isSelected ? "checked" : "unchecked"));
+                }
+                TutorialDialogMenu dialogMenu = menu as TutorialDialogMenu;
+                if (dialogMenu != null)
+                {
+                    foreach (Image face in dialogMenu.faceImages.Where(f => f.gameObject.activeSelf && f.sprite != null))
+                        text.AppendLine("  " + face.name + ": " + face.sprite.name);
+                }
+                TutorialGoalMenu goalMenu = menu as TutorialGoalMenu;
+                if (goalMenu != null) text.AppendLine("  " + goalMenu.slider.name + ": " + Number(goalMenu.slider.value));
+                MainMenu mainMenu = menu as MainMenu;
+                if (mainMenu != null)
+                {
+                    bool connected = mainMenu.googlePlayButton.icon.color.Equals(
+                        container.Resolve<ColorLibrary>().GetAssociatedColor("googlePlayButtonConnected"));
+                    text.AppendLine("  social: " + (connected ? "connected" : "not connected"));
+                }
             }
             GameController gameController = container.Resolve<GameController>();
             if (gameController.model != null)
             {
                 text.AppendLine("money: " + gameController.model.currentMoney.ToString("0.##", CultureInfo.InvariantCulture));
+                List<string> sounds = container.Resolve<MusicSystem>().recentSounds;
+                if (sounds.Count > 0) text.AppendLine("sounds: " + string.Join(", ", sounds));
                 CharacterSystem characterSystem = container.Resolve<CharacterSystem>();
                 foreach (FarmModel farm in gameController.farmSystem.modelManager.models)
                 {
                     text.AppendLine("farm " + farm.staticModel.type_index + ": level " + farm.dynamicModel.level
                         + ", plants " + farm.plants.ToString("0.#", CultureInfo.InvariantCulture)
-                        + "/" + farm.maxPlants.ToString("0", CultureInfo.InvariantCulture));
+                        + "/" + farm.maxPlants.ToString("0", CultureInfo.InvariantCulture)
+                        + (KitchenAlert(gameController, farm) ? ", kitchen alert (crop full)" : ""));
                     var staff = characterSystem.characters.Where(c => c.farmModel == farm)
-                        .Select(c => c.type + " (" + c.currentAction + ")");
+                        .Select(c => c.type + " (" + c.currentAction
+                            + (c.alertTransformPoint != null && c.alertTransformPoint.gameObject.activeSelf ? ", alert" : "") + ") at "
+                            + Number(c.transform.position.x) + "," + Number(c.transform.position.y));
                     text.AppendLine("  staff: " + string.Join(", ", staff));
                 }
             }
             return text.ToString();
+        }
+
+        private static string Number(float value)
+        {
+            return value.ToString("0.##", CultureInfo.InvariantCulture);
         }
     }
 }

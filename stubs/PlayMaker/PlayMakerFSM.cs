@@ -14,6 +14,14 @@ public class PlayMakerFSM : MonoBehaviour
     private FsmStateAction _current;
     private bool _isAdvancing;
 
+    /// <summary>
+    /// True while no action runs and none is queued.
+    /// </summary>
+    public bool isIdle
+    {
+        get { return _current == null && _queue.Count == 0; }
+    }
+
     public void Run(FsmStateAction action)
     {
         _queue.Enqueue(action);
@@ -58,7 +66,16 @@ public class PlayMakerFSM : MonoBehaviour
                 _current = _queue.Dequeue();
                 _current.Owner = gameObject;
                 _current.Finished = false;
-                _current.OnEnter();
+                try
+                {
+                    _current.OnEnter();
+                }
+                catch
+                {
+                    // An action that fails to enter is dropped, so the ones after it still run.
+                    _current = null;
+                    throw;
+                }
             }
         }
         finally

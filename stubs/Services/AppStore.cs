@@ -10,6 +10,7 @@ namespace StoreStandIn
     /// <summary>
     /// The store's catalogue is the in-apps of the game's static data (sku and pseudoprice, in dollars).
     /// No payment can be made here: a purchase of a known product is cancelled, of an unknown one failed.
+    /// As a real store's dialog, the answer comes later: at the end of the next frame.
     /// </summary>
     public static class AppStore
     {
@@ -17,6 +18,20 @@ namespace StoreStandIn
         /// Only a test sets this: purchases of known products are then paid.
         /// </summary>
         public static bool paysPurchases;
+
+        private static Action _answers;
+
+        static AppStore()
+        {
+            UnityEngine.FrameLoop.afterUpdate += deltaTime =>
+            {
+                Action answers = _answers;
+                _answers = null;
+                if (answers != null)
+                    answers();
+            };
+            UnityEngine.FrameLoop.onReset += () => { _answers = null; };
+        }
 
         public static List<AppStoreProduct> ListProducts()
         {
@@ -36,12 +51,14 @@ namespace StoreStandIn
 
         public static void Purchase(string sku, Action<AppStorePurchaseResult> onFinished)
         {
+            AppStorePurchaseResult result;
             if (!ListProducts().Exists(product => product.sku == sku))
-                onFinished(AppStorePurchaseResult.Failed);
+                result = AppStorePurchaseResult.Failed;
             else if (!paysPurchases)
-                onFinished(AppStorePurchaseResult.Cancelled);
+                result = AppStorePurchaseResult.Cancelled;
             else
-                onFinished(AppStorePurchaseResult.Paid);
+                result = AppStorePurchaseResult.Paid;
+            _answers += () => onFinished(result);
         }
     }
 }

@@ -16,6 +16,8 @@ namespace GameServerStandIn
     /// </summary>
     public static class GameServer
     {
+        private const int SECONDS_PER_DAY = 86400;
+
         private static string _path;
         private static JObject _state;
         private static DateTime _engineStart = StartOfEngine();
@@ -60,6 +62,9 @@ namespace GameServerStandIn
                     break;
                 case "claim_inapp":
                     answer = Claim(request, (string)request["inApp"]);
+                    break;
+                case "claim_quest":
+                    answer = ClaimQuest(request);
                     break;
                 case "purchase_sale":
                     JToken sale = FindById(ReadData("GameStaticModel")["sales"], (string)request["saleId"]);
@@ -111,6 +116,7 @@ namespace GameServerStandIn
             JToken record = FindUser(request);
             if (record == null)
                 return Error("UserNotFound");
+            CompleteDailyQuest(record);
             return new JObject
             {
                 ["user"] = record["user"],
@@ -118,6 +124,47 @@ namespace GameServerStandIn
                 ["game_dynamic"] = record["dynamic"],
                 ["time"] = Now()
             };
+        }
+
+        /// <summary>
+        /// The daily quest (the first of the DAILY_QUEST group) is completed, and not yet claimed, at
+        /// the user's first login of each UTC day.
+        /// </summary>
+        private static void CompleteDailyQuest(JToken record)
+        {
+            string questId = (string)FindById(ReadData("GameStaticModel")["quest_groups"], "DAILY_QUEST")["quests"][0];
+            if (record["dynamic"]["quests"] == null)
+                record["dynamic"]["quests"] = new JObject();
+            int today = Now() / SECONDS_PER_DAY;
+            if ((int?)record["dynamic"]["quests"][questId]?["day"] == today)
+                return;
+            record["dynamic"]["quests"][questId] = new JObject { ["completed"] = true, ["claimed"] = false, ["day"] = today };
+            Store();
+        }
+
+        /// <summary>
+        /// Gives a completed, unclaimed quest's reward (resource_ids[i], resource_amounts[i] of the quest's data) to
+        /// the user's resources and marks it claimed. Answers the user and the quests of its dynamic model.
+        /// </summary>
+        private static JObject ClaimQuest(JObject request)
+        {
+            JToken record = FindUser(request);
+            if (record == null)
+                return Error("UserNotFound");
+            string questId = (string)request["questId"] ?? "";
+            JToken state = record["dynamic"]["quests"][questId];
+            if (state == null || !(bool)state["completed"] || (bool)state["claimed"])
+                return Error("QuestNotClaimable");
+            JToken quest = FindById(ReadData("GameStaticModel")["quests"], questId);
+            JObject resources = (JObject)record["user"]["resources"];
+            for (int i = 0; i < ((JArray)quest["resource_ids"]).Count; i++)
+            {
+                string id = (string)quest["resource_ids"][i];
+                resources[id] = ((int?)resources[id] ?? 0) + (int)quest["resource_amounts"][i];
+            }
+            state["claimed"] = true;
+            Store();
+            return new JObject { ["user"] = record["user"], ["game_dynamic"] = new JObject { ["quests"] = record["dynamic"]["quests"] } };
         }
 
         private static JObject SaveUpload(JObject request)

@@ -14,6 +14,10 @@
 // field is applied to the wired child ("name","active","layer","position","components","children" as at the top, other
 // keys are the component's fields); a JSON array of objects for an array/List of components (or GameObjects, or
 // [Serializable] classes) makes that many children named "field[i]" carrying the component with those values.
+// "parent": "sibling/path" in such an object (an array element or a wired field) moves that child under the named
+// sibling, e.g. a shop tab's widgets under the tab's layout object, so hiding the layout hides them.
+// "." as the value of a GameObject/Transform/Component field means the object itself (its GameObject, Transform or that
+// component), e.g. a character's "cachedTransform": ".".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,7 +32,7 @@ namespace UnityEngine
         private const BindingFlags ANY_INSTANCE =
             BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        private static readonly string[] VIEW_KEYS = { "name", "active", "layer", "position", "components", "children" };
+        private static readonly string[] VIEW_KEYS = { "name", "active", "layer", "position", "components", "children", "parent" };
         private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
 
         private static readonly List<Type> _plainChain = new List<Type>();
@@ -91,6 +95,10 @@ namespace UnityEngine
             if (view.TryGetValue("active", out token))
             {
                 go._activeSelf = (bool)token;
+            }
+            if (view.TryGetValue("parent", out token))
+            {
+                go.transform.SetParent(go.transform.parent.Find((string)token), false);
             }
             if (view.TryGetValue("position", out token))
             {
@@ -207,7 +215,11 @@ namespace UnityEngine
             Type type = field != null ? field.FieldType : property.PropertyType;
             object current = field != null ? field.GetValue(target) : property.GetValue(target);
             object result;
-            if (value is JObject && IsWired(type))
+            if (value.Type == JTokenType.String && (string)value == "." && IsWired(type))
+            {
+                result = type == typeof(GameObject) ? (object)owner : owner.GetComponent(type);
+            }
+            else if (value is JObject && IsWired(type))
             {
                 result = (current as Object) != null ? current : NewChild(owner, member.Name, type);
                 ApplyToWired(result, (JObject)value);

@@ -11,6 +11,7 @@ namespace zaltanix.kernel
         ErrorDownloadingGameData,
         SocialNetworkLinkDoesNotExist,
         InAppNotFound,
-        SaleNotFound
+        SaleNotFound,
+        QuestNotClaimable
     }
 }

@@ -41,6 +41,20 @@ namespace zaltanix.tutorial
         }
 
         /// <summary>
+        /// A running tutorial is over, finished, once its PlayMaker steps on this object have all run
+        /// (the FSM graphs that would queue them are scene content: without one it ends at once).
+        /// </summary>
+        private void Update()
+        {
+            PlayMakerFSM fsm = GetComponent<PlayMakerFSM>();
+            if (isRunning && (fsm == null || fsm.isIdle))
+            {
+                SetProgress(FINISHED_PROGRESS);
+                Disable();
+            }
+        }
+
+        /// <summary>
         /// Ends the tutorial.
         /// </summary>
         public void Disable()

@@ -54,8 +54,13 @@ namespace zaltanix.coreserver.controllers
                 _serverTimeController.ServerReferenceTime = call.time;
                 PlayerPrefs.SetString(KEY_LOCAL_USER_ID, _userModel.id_user);
                 _userController.Show(_userModel);
+                Debug.Log((call is CallRegister ? "Registered" : "Logged in") + " as user " + _userModel.id_user);
                 onSuccess();
-            }, reply => onError(RESULT_REFUSED, reply.errorCode));
+            }, reply =>
+            {
+                Debug.LogError((call is CallRegister ? "Register" : "Login") + " failed: " + reply.errorCode);
+                onError(RESULT_REFUSED, reply.errorCode);
+            });
         }
     }
 }

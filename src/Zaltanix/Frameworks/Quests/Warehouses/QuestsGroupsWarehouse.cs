@@ -6,12 +6,14 @@ using Zenject;
 namespace Zaltanix.Frameworks.Quests.Warehouses
 {
     /// <summary>
-    /// The quest groups of the static data, each with its quests. They are built on the first
-    /// Find, once the static model has been loaded, and then kept, so quest state lasts.
+    /// The quest groups of the static data, each with its quests and their state as the server
+    /// keeps it. They are built on the first Find, once the models have been loaded, and then kept,
+    /// so quest state lasts.
     /// </summary>
     public class QuestsGroupsWarehouse
     {
         [Inject] private GameStaticModel _gameStaticModel;
+        [Inject(Id = "localplayer")] private GameDynamicModel _gameDynamicModel;
 
         private Dictionary<string, QuestGroup> _groups;
 
@@ -47,7 +49,14 @@ namespace Zaltanix.Frameworks.Quests.Warehouses
                 {
                     foreach (string questId in groupData.quests)
                     {
-                        quests[questId] = new Quest(templates[questId]);
+                        Quest quest = new Quest(templates[questId]);
+                        QuestDynamicModel state;
+                        if (_gameDynamicModel.quests.TryGetValue(questId, out state))
+                        {
+                            quest.IsCompleted = state.completed;
+                            quest.IsClaimed = state.claimed;
+                        }
+                        quests[questId] = quest;
                     }
                 }
                 _groups[groupData.id] = new QuestGroup(groupData, quests);

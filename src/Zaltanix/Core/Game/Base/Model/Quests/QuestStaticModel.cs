@@ -11,5 +11,10 @@ namespace Zaltanix.Core.Game.Base.Model.Quests
         public double[] local_goal_values;
         public int group_id;
         public int group_tier;
+        /// <summary>
+        /// The reward given when the quest is claimed: resource_amounts[i] of resource_ids[i].
+        /// </summary>
+        public string[] resource_ids;
+        public int[] resource_amounts;
     }
 }

@@ -1,0 +1,52 @@
+using Xunit;
+using Zaltanix.Core.Game.Authentication;
+using Zaltanix.Core.Game.Utils;
+using zaltanix.idlechoco;
+using zaltanix.ui;
+
+namespace Tests
+{
+    /// <summary>
+    /// Issue 9: the main menu's buttons, clicked through the host.
+    /// </summary>
+    public class MainMenuButtonsTests
+    {
+        [Fact]
+        public void QuestButtonOpensQuestPopupWhileAQuestIsSetElseChallengesPopup()
+        {
+            GameBoot game = new GameBoot().CloseStartupPopups();
+            Assert.NotNull(game.model.currentLocalQuest);
+
+            game.Click("MainMenu", "OnQuestButtonClick");
+            Assert.True(game.Menu<QuestPopup>().isVisible);
+            Assert.False(game.Menu<ChallengesPopup>().isVisible);
+
+            NativeBackButtonController.OnBackButton();
+            game.Frames(0.5f);
+            Assert.False(game.Menu<QuestPopup>().isVisible);
+
+            game.model.currentLocalQuest = null;
+            game.Click("MainMenu", "OnQuestButtonClick");
+            Assert.True(game.Menu<ChallengesPopup>().isVisible);
+            Assert.False(game.Menu<QuestPopup>().isVisible);
+        }
+
+        [Fact]
+        public void GooglePlayButtonSignsInKeepsItAndShowsConnected()
+        {
+            GameBoot game = new GameBoot().CloseStartupPopups();
+            IAuthenticationSystem authentication = game.Resolve<IAuthenticationSystem>();
+            MainMenu mainMenu = game.Menu<MainMenu>();
+            ColorLibrary colors = game.Resolve<ColorLibrary>();
+            Assert.False(authentication.IsAuthenticated());
+            Assert.Equal(colors.GetAssociatedColor("googlePlayButtonDisconnected"), mainMenu.googlePlayButton.icon.color);
+
+            game.Click("MainMenu", "OnGooglePlayButtonClick");
+
+            Assert.True(authentication.IsAuthenticated());
+            Assert.NotNull(authentication.GetUserId());
+            Assert.True(PlayerPrefsX.GetBool("HasBeenAuthenticated"));
+            Assert.Equal(colors.GetAssociatedColor("googlePlayButtonConnected"), mainMenu.googlePlayButton.icon.color);
+        }
+    }
+}

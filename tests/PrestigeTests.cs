@@ -1,0 +1,68 @@
+using System.Linq;
+using Xunit;
+using Zaltanix.Core.Game.Audio;
+using zaltanix.idlechoco;
+
+namespace Tests
+{
+    /// <summary>
+    /// Issue 17: prestige, evolution and the arcane sequence, called on the started game.
+    /// </summary>
+    public class PrestigeTests
+    {
+        [Fact]
+        public void PrestigeResetsTheFarmsSavesAndLocksPlayUntilItsSequenceEnds()
+        {
+            GameBoot game = new GameBoot().CloseStartupPopups();
+            GameController controller = game.gameController;
+            game.model.silos.silos = 3;
+            game.model.totalMoneyEarned = 1e9;
+            FarmModel farm = controller.farmSystem.GetModel(0);
+            farm.dynamicModel.level = 2;
+            double seeds = game.model.infinitySeeds;
+
+            controller.DoPrestige(40, false);
+
+            Assert.Equal(seeds + 40, game.model.infinitySeeds);
+            Assert.Equal(0, game.model.totalMoneyEarned);
+            Assert.Equal(0, farm.dynamicModel.level);
+            Assert.Equal(1, game.model.silos.silos);
+            Assert.NotNull(farm.mayor);
+            Assert.Contains(game.Resolve<CharacterSystem>().characters, c => c.farmModel == farm);
+            SaveModel save = game.Resolve<SaveSystem>().LoadLocalSave();
+            Assert.Equal(seeds + 40, save.infinitySeeds);
+            Assert.Equal(1, save.silos);
+            Assert.All(save.farms, f => Assert.Equal(0, f.level));
+
+            // Plants that the loop would sell if it ran.
+            farm.plants = 50;
+            double money = game.model.currentMoney;
+            game.Frames(5f);
+            Assert.False(controller.isEnabled);
+            Assert.Equal(money, game.model.currentMoney);
+            Assert.True(game.Resolve<MusicSystem>().IsMute(AudioSystem.ECategory.UI));
+            game.Tap("Silo0");
+            Assert.False(game.Menu<SilosPopup>().isVisible);
+
+            game.Frames(7f);
+            Assert.True(controller.isEnabled);
+            Assert.False(game.Menu<PrestigeLoadingScreen>().isVisible);
+            Assert.False(game.Resolve<MusicSystem>().IsMute(AudioSystem.ECategory.UI));
+            game.Frames(2f);
+            Assert.True(game.model.currentMoney > money);
+            game.Tap("Silo0");
+            Assert.True(game.Menu<SilosPopup>().isVisible);
+        }
+
+        [Fact]
+        public void MoneyToSeedsAndBackGivesTheSameMoney()
+        {
+            GameBoot game = new GameBoot();
+            FarmSystem farmSystem = game.Resolve<FarmSystem>();
+            foreach (double money in new[] { 1e6, 3.5e12, 7e21 })
+            {
+                Assert.Equal(money, farmSystem.TransformSeedToMoney(farmSystem.TransformMoneyToSeed(money)), money * 1e-9);
+            }
+        }
+    }
+}
