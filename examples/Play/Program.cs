@@ -104,6 +104,8 @@ namespace Play
                     FrameLoop.SetPaused(true);
                     break;
                 case "resume":
+                    // Only an app that lost focus can regain it.
+                    if (!_paused) break;
                     _paused = false;
                     FrameLoop.SetPaused(false);
                     break;
@@ -270,6 +272,8 @@ namespace Play
                 text.AppendLine("money: " + gameController.model.currentMoney.ToString("0.##", CultureInfo.InvariantCulture));
                 List<string> sounds = container.Resolve<MusicSystem>().recentSounds;
                 if (sounds.Count > 0) text.AppendLine("sounds: " + string.Join(", ", sounds));
+                QuestSign questSign = UnityEngine.Object.FindObjectOfType<QuestSign>();
+                if (questSign != null) text.AppendLine("quest sign: " + (questSign.completedSign.activeSelf ? "completed" : "pending"));
                 CharacterSystem characterSystem = container.Resolve<CharacterSystem>();
                 foreach (FarmModel farm in gameController.farmSystem.modelManager.models)
                 {
