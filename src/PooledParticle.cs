@@ -3,8 +3,9 @@ using UnityEngine;
 namespace zaltanix.idlechoco
 {
     /// <summary>
-    /// A pooled map effect. Once its effect has played and stopped it goes back to the pool by
-    /// itself; a one-shot effect (duration above 0) stops by itself after duration seconds.
+    /// A pooled map effect. A one-shot effect (duration above 0) stops after duration seconds and
+    /// goes back to the pool by itself; one that plays until stopped stays with its user, who may
+    /// play it again (the prestige sequence's galaxy) or unload it (its portal).
     /// </summary>
     public class PooledParticle : MonoBehaviour
     {
@@ -31,27 +32,24 @@ namespace zaltanix.idlechoco
 
         private void Update()
         {
-            if (effect.isPlaying)
-            {
-                if (!_wasPlaying)
-                {
-                    _wasPlaying = true;
-                    _timeLeft = duration;
-                }
-                else if (duration > 0f)
-                {
-                    _timeLeft -= Time.deltaTime;
-                    if (_timeLeft <= 0f)
-                    {
-                        effect.Stop();
-                    }
-                }
-            }
-
-            if (_wasPlaying && !effect.isPlaying)
+            if (!effect.isPlaying)
             {
                 _wasPlaying = false;
-                ReturnToPool();
+            }
+            else if (!_wasPlaying)
+            {
+                _wasPlaying = true;
+                _timeLeft = duration;
+            }
+            else if (duration > 0f)
+            {
+                _timeLeft -= Time.deltaTime;
+                if (_timeLeft <= 0f)
+                {
+                    effect.Stop();
+                    _wasPlaying = false;
+                    ReturnToPool();
+                }
             }
         }
 

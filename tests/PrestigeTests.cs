@@ -1,4 +1,4 @@
-using System.Linq;
+using UnityEngine;
 using Xunit;
 using Zaltanix.Core.Game.Audio;
 using zaltanix.idlechoco;
@@ -43,8 +43,13 @@ namespace Tests
             Assert.True(game.Resolve<MusicSystem>().IsMute(AudioSystem.ECategory.UI));
             game.Tap("Silo0");
             Assert.False(game.Menu<SilosPopup>().isVisible);
+            game.Click("MainMenu", "OnShopButtonClick");
+            Assert.False(game.Menu<ShopPopup>().isVisible);
 
-            game.Frames(7f);
+            // After the end-prestige tutorial the galaxy plays again (it is not back in the pool).
+            game.Frames(3f);
+            Assert.Contains(Object.FindObjectsOfType<UIPooledParticle>(), fx => fx.name == "FX_Galaxy" && fx.effect.isPlaying);
+            game.Frames(4f);
             Assert.True(controller.isEnabled);
             Assert.False(game.Menu<PrestigeLoadingScreen>().isVisible);
             Assert.False(game.Resolve<MusicSystem>().IsMute(AudioSystem.ECategory.UI));
