@@ -56,7 +56,7 @@ namespace Tests
             game.Click("LabelPopup", "OnAcceptButtonClick");
             game.CloseStartupPopups();
 
-            Assert.True(game.Resolve<RestartManager>().didRestart);
+            Assert.False(game.Resolve<RestartManager>().didRestart);
             Assert.True(game.Resolve<Kernel>().isCompleted);
             Assert.NotSame(before, game.model);
             Assert.InRange(game.model.currentMoney, 1234, 1244);

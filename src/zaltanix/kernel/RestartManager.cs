@@ -9,14 +9,20 @@ namespace zaltanix.kernel
     {
         [Inject] private Kernel _kernel;
 
+        private bool _restarting;
+
         /// <summary>
-        /// True from the first Restart() on.
+        /// True from a Restart() until its startup has run again, so only what was pending across
+        /// the restart is skipped.
         /// </summary>
-        public bool didRestart { get; private set; }
+        public bool didRestart
+        {
+            get { return _restarting && !_kernel.isCompleted; }
+        }
 
         public void Restart()
         {
-            didRestart = true;
+            _restarting = true;
             _kernel.End(_kernel.Run);
         }
     }
