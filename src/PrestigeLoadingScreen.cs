@@ -1,45 +1,18 @@
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Zaltanix.Core.Game.Utils.ExtensionMethods;
 
 namespace zaltanix.idlechoco
 {
     /// <summary>
-    /// The prestige sequence screen. Its seed counters stay hidden when it opens until
-    /// ShowUiCanvasGroup.
+    /// The prestige sequence screen: the arcane screen's seed counters over a coloured background.
     /// </summary>
-    public class PrestigeLoadingScreen : IdleChocoBasicMenu
+    public class PrestigeLoadingScreen : ArcaneLoadingScreen
     {
         public Image background;
-        public TextMeshProUGUI totalSeedsLabel;
-        public TextMeshProUGUI seedsEarnedLabel;
-
-        public void OnInAnimationStart()
-        {
-            totalSeedsLabel.gameObject.SetActive(false);
-            seedsEarnedLabel.gameObject.SetActive(false);
-        }
-
-        public void SetTotalSeeds(double seeds)
-        {
-            totalSeedsLabel.text = seeds.ToDotSeparated();
-        }
-
-        public void SetSeedsEarned(double seeds)
-        {
-            seedsEarnedLabel.text = "+" + seeds.ToDotSeparated();
-        }
 
         public void SetBackgroundColor(Color color)
         {
             background.color = color;
-        }
-
-        public void ShowUiCanvasGroup()
-        {
-            totalSeedsLabel.gameObject.SetActive(true);
-            seedsEarnedLabel.gameObject.SetActive(true);
         }
     }
 }
