@@ -378,7 +378,7 @@ namespace zaltanix.idlechoco
 					case(CharacterController.eAction.Idle):
 						if (characterController.timeLeft <= 0f)
 						{
-							ChooseRandomFarmerWork (characterController);
+							ChooseRandomFarmerAction (characterController);
 						}
 						break;
 

@@ -31,12 +31,19 @@ namespace Tests
                 Assert.Equal(CharacterController.eAction.Idle, baker.currentAction);
             }
 
-            game.Frames(5f);
-            foreach (CharacterController baker in farm.farmers)
+            // Bakers work, rest and run between free spots.
+            UnityEngine.Random.InitState(1);
+            UnityEngine.Vector3[] start = farm.farmers.Select(b => b.transform.position).ToArray();
+            bool worked = false, moved = false;
+            for (int i = 0; i < 120 && !(worked && moved); i++)
             {
-                Assert.Contains(baker.currentAction, new[] { CharacterController.eAction.Work1,
-                    CharacterController.eAction.Work2, CharacterController.eAction.Work3 });
+                game.Frames(0.5f);
+                worked |= farm.farmers.Any(b => b.currentAction == CharacterController.eAction.Work1
+                    || b.currentAction == CharacterController.eAction.Work2 || b.currentAction == CharacterController.eAction.Work3);
+                moved |= farm.farmers.Where((b, j) => (b.transform.position - start[j]).magnitude > 0.01f).Any();
             }
+            Assert.True(worked);
+            Assert.True(moved);
         }
 
         [Fact]
