@@ -1,26 +1,16 @@
-using TMPro;
-using UnityEngine.Events;
-
 namespace zaltanix.idlechoco
 {
     /// <summary>
-    /// A question with accept and cancel. Accept runs the accept callback and closes; cancel closes.
-    /// The device back button does nothing unless SetCancelAsNativeBackButton made it cancel. The
-    /// callback and the back button setting last until the popup closes.
+    /// A label popup asking a question, with accept and cancel; cancel closes. The device back
+    /// button does nothing unless SetCancelAsNativeBackButton made it cancel, which lasts until the
+    /// popup closes.
     /// </summary>
-    public class ConfirmationPopup : IdleChocoBasicPopup
+    public class ConfirmationPopup : LabelPopup
     {
-        public TextMeshProUGUI descriptionLabel;
         public BasicButton acceptButton;
         public BasicButton cancelButton;
 
-        private UnityAction _acceptCallback;
         private bool _isCancelNativeBackButton;
-
-        public void SetDescriptionText(string text)
-        {
-            descriptionLabel.text = text;
-        }
 
         public void SetAcceptButtonText(string text)
         {
@@ -37,20 +27,6 @@ namespace zaltanix.idlechoco
             _isCancelNativeBackButton = true;
         }
 
-        public void SetAcceptButtonCallback(UnityAction callback)
-        {
-            _acceptCallback = callback;
-        }
-
-        public void OnAcceptButtonClick()
-        {
-            if (_acceptCallback != null)
-            {
-                _acceptCallback();
-            }
-            Hide();
-        }
-
         public void OnCancelButtonClick()
         {
             Hide();
@@ -64,9 +40,9 @@ namespace zaltanix.idlechoco
             }
         }
 
-        public void OnOutAnimationStart()
+        public override void OnOutAnimationStart()
         {
-            _acceptCallback = null;
+            base.OnOutAnimationStart();
             _isCancelNativeBackButton = false;
         }
     }

@@ -1,23 +1,9 @@
-using TMPro;
-
 namespace zaltanix.idlechoco
 {
     /// <summary>
     /// The crop (kitchen) popup of one farm; MainMenu may open it with no farm.
     /// </summary>
-    public class CropPopup : IdleChocoBasicPopup
+    public class CropPopup : FarmPopup
     {
-        public TextMeshProUGUI farmLabel;
-
-        public FarmModel farmModel { get; private set; }
-
-        /// <summary>
-        /// Keeps the farm and shows its name (empty without a farm).
-        /// </summary>
-        public void SetFarmModel(FarmModel newFarmModel)
-        {
-            farmModel = newFarmModel;
-            farmLabel.text = farmModel == null ? string.Empty : Language.Get(farmModel.staticModel.id, "FARMS");
-        }
     }
 }

@@ -1,23 +1,9 @@
-using TMPro;
-
 namespace zaltanix.idlechoco
 {
     /// <summary>
     /// The evolution popup of one farm.
     /// </summary>
-    public class EvolutionPopup : IdleChocoBasicPopup
+    public class EvolutionPopup : FarmPopup
     {
-        public TextMeshProUGUI farmLabel;
-
-        public FarmModel farmModel { get; private set; }
-
-        /// <summary>
-        /// Keeps the farm and shows its name (empty without a farm).
-        /// </summary>
-        public void SetFarmModel(FarmModel newFarmModel)
-        {
-            farmModel = newFarmModel;
-            farmLabel.text = farmModel == null ? string.Empty : Language.Get(farmModel.staticModel.id, "FARMS");
-        }
     }
 }

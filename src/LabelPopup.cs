@@ -38,7 +38,7 @@ namespace zaltanix.idlechoco
             Hide();
         }
 
-        public void OnOutAnimationStart()
+        public virtual void OnOutAnimationStart()
         {
             _acceptCallback = null;
         }

@@ -1,14 +1,13 @@
 namespace zaltanix.idlechoco
 {
     /// <summary>
-    /// One button of a group: keeps its index, its selection and the callback its click calls.
+    /// One button of a group: a checkbox that keeps its index and the callback its click calls.
     /// </summary>
-    public class RadioButton : BasicButton
+    public class RadioButton : CheckboxButton
     {
         public delegate void OnRadioButtonClick(RadioButton button);
 
         public int index { get; private set; }
-        public bool isSelected { get; private set; }
 
         private OnRadioButtonClick _radioButtonCallback;
 
@@ -20,21 +19,6 @@ namespace zaltanix.idlechoco
         public void SetRadioButtonCallback(OnRadioButtonClick callback)
         {
             _radioButtonCallback = callback;
-        }
-
-        public void Show()
-        {
-            gameObject.SetActive(true);
-        }
-
-        public void Select()
-        {
-            isSelected = true;
-        }
-
-        public void Deselect()
-        {
-            isSelected = false;
         }
 
         /// <summary>

@@ -1,23 +1,9 @@
-using TMPro;
-
 namespace zaltanix.idlechoco
 {
     /// <summary>
     /// The research popup of one farm, or of none (MainMenu's research button).
     /// </summary>
-    public class ResearchPopup : IdleChocoBasicPopup
+    public class ResearchPopup : FarmPopup
     {
-        public TextMeshProUGUI farmLabel;
-
-        public FarmModel farmModel { get; private set; }
-
-        /// <summary>
-        /// Keeps the farm and shows its name (empty without a farm).
-        /// </summary>
-        public void SetFarmModel(FarmModel newFarmModel)
-        {
-            farmModel = newFarmModel;
-            farmLabel.text = farmModel == null ? string.Empty : Language.Get(farmModel.staticModel.id, "FARMS");
-        }
     }
 }
