@@ -5,8 +5,8 @@ using Zaltanix.Core.Game.Audio;
 namespace zaltanix.idlechoco
 {
     /// <summary>
-    /// The game's music and sounds. Nothing is heard here: the sound last played is kept in
-    /// lastSound, and whether the music plays in isMusicPlaying. Each AudioSystem category's mute
+    /// The game's music and sounds. Nothing is heard here: the sounds played in the last frame are
+    /// kept in recentSounds, and whether the music plays in isMusicPlaying. Each AudioSystem category's mute
     /// state is kept in PlayerPrefs. The music plays while neither MUSIC (the player's setting) nor
     /// UI (muted by the cutscenes around their own jingles) is muted; sounds play unless AMBIENCE
     /// (the player's sound effects setting) is muted.
@@ -19,8 +19,6 @@ namespace zaltanix.idlechoco
         private const string CHARACTER_VOICE_SOUND = "character_voice";
 
         private bool _isEnabled;
-
-        public string lastSound { get; private set; }
 
         /// <summary>
         /// The sounds played since the last UpdateSystem, in order.
@@ -86,7 +84,6 @@ namespace zaltanix.idlechoco
         {
             if (!string.IsNullOrEmpty(sound) && !IsMute(AudioSystem.ECategory.AMBIENCE))
             {
-                lastSound = sound;
                 recentSounds.Add(sound);
             }
         }
