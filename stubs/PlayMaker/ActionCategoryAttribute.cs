@@ -8,9 +8,6 @@ namespace HutongGames.PlayMaker
     {
         public ActionCategoryAttribute(string category)
         {
-            Category = category;
         }
-
-        public string Category { get; }
     }
 }

@@ -8,9 +8,6 @@ namespace HutongGames.PlayMaker
     {
         public TooltipAttribute(string text)
         {
-            Text = text;
         }
-
-        public string Text { get; }
     }
 }

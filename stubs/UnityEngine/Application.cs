@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Application (paths, quit and URL requests the host sees, log callback).
+// Stand-in for the Unity engine: Application (paths, quit and URL requests the host sees).
 using System;
 using System.IO;
 
@@ -6,14 +6,7 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
         private static string _persistentDataPath = Path.Combine(AppContext.BaseDirectory, "PersistentData");
-
-        /// <summary>
-        /// Each Debug message (tests can watch for errors and exceptions the engine logged and went on).
-        /// </summary>
-        public static event LogCallback logMessageReceived;
 
         /// <summary>
         /// The folder for saves; the host sets it. PlayerPrefs re-reads its file when it changes.
@@ -68,14 +61,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Console.Out.WriteLine("OpenURL: " + url);
-        }
-
-        internal static void RaiseLog(string condition, string stackTrace, LogType type)
-        {
-            if (logMessageReceived != null)
-            {
-                logMessageReceived(condition, stackTrace, type);
-            }
         }
     }
 }

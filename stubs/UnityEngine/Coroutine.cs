@@ -10,17 +10,15 @@ namespace UnityEngine
         internal static readonly List<Coroutine> _running = new List<Coroutine>();
 
         internal readonly MonoBehaviour _owner;
-        internal readonly string _methodName;
         private readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         private double _resumeAt;
         private Coroutine _waitFor;
         private int _steppedFrame;
         private bool _finished;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             _owner = owner;
-            _methodName = methodName;
             _stack.Push(routine);
         }
 

@@ -7,21 +7,16 @@ namespace UnityEngine
     {
         public static void Log(object message)
         {
-            Write(message, "", LogType.Log, "");
-        }
-
-        public static void LogWarning(object message)
-        {
-            Write(message, "Warning: ", LogType.Warning, "");
+            Write(message, "");
         }
 
         public static void LogError(object message)
         {
-            Write(message, "Error: ", LogType.Error, "");
+            Write(message, "Error: ");
         }
 
         /// <summary>
-        /// Prints type, message and throwing method on one line; the full trace goes to Application.logMessageReceived.
+        /// Prints type, message and throwing method on one line.
         /// </summary>
         public static void LogException(Exception exception)
         {
@@ -29,14 +24,13 @@ namespace UnityEngine
                 ? exception.InnerException
                 : exception;
             string where = e.TargetSite != null ? " (in " + e.TargetSite.DeclaringType?.Name + "." + e.TargetSite.Name + ")" : "";
-            Write(e.GetType().Name + ": " + e.Message + where, "Exception: ", LogType.Exception, e.ToString());
+            Write(e.GetType().Name + ": " + e.Message + where, "Exception: ");
         }
 
-        private static void Write(object message, string prefix, LogType type, string stackTrace)
+        private static void Write(object message, string prefix)
         {
             string text = message == null ? "Null" : message.ToString();
             Console.Out.WriteLine(prefix + text.Replace("\r", "").Replace('\n', ' '));
-            Application.RaiseLog(text, stackTrace, type);
         }
     }
 }

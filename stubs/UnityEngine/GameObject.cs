@@ -31,10 +31,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;

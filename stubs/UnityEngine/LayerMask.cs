@@ -5,11 +5,6 @@ namespace UnityEngine
     {
         private int _mask;
 
-        public int value
-        {
-            get { return _mask; }
-        }
-
         public static int NameToLayer(string layerName)
         {
             switch (layerName)

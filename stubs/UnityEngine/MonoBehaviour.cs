@@ -15,11 +15,11 @@ namespace UnityEngine
         /// </summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            return Start(routine, null);
+            return Start(routine);
         }
 
         /// <summary>
-        /// Starts the IEnumerator method of that name (any visibility); StopCoroutine(methodName) stops it.
+        /// Starts the IEnumerator method of that name (any visibility).
         /// </summary>
         public Coroutine StartCoroutine(string methodName)
         {
@@ -29,17 +29,17 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started: no such method on " + GetType().Name);
                 return null;
             }
-            return Start((IEnumerator)method.Invoke(this, null), methodName);
+            return Start((IEnumerator)method.Invoke(this, null));
         }
 
-        private Coroutine Start(IEnumerator routine, string methodName)
+        private Coroutine Start(IEnumerator routine)
         {
             if (!gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            Coroutine coroutine = new Coroutine(this, routine, methodName);
+            Coroutine coroutine = new Coroutine(this, routine);
             Coroutine._running.Add(coroutine);
             coroutine.Step();
             return coroutine;
@@ -50,17 +50,6 @@ namespace UnityEngine
             if (routine != null && routine._owner == this)
             {
                 routine.Stop();
-            }
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine c in Coroutine._running.ToArray())
-            {
-                if (c._owner == this && c._methodName == methodName)
-                {
-                    c.Stop();
-                }
             }
         }
 

@@ -60,11 +60,6 @@ namespace UnityEngine
             return !(x == y);
         }
 
-        public static implicit operator bool(Object exists)
-        {
-            return exists != null;
-        }
-
         /// <summary>
         /// Builds a live copy of a GameObject (or of the GameObject holding a component) from the view it was built from,
         /// named as in the view. The copy's root is active as the original is now (an inactive prefab gives an inactive

@@ -57,19 +57,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float value;
-            return Values.floats.TryGetValue(key, out value) ? value : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Remove(key);
-            Values.floats[key] = value;
-            Save();
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             string value;
@@ -83,28 +70,11 @@ namespace UnityEngine
             Save();
         }
 
-        public static bool HasKey(string key)
-        {
-            return Values.ints.ContainsKey(key) || Values.floats.ContainsKey(key) || Values.strings.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
-
         private static void Remove(string key)
         {
             Values.ints.Remove(key);
             Values.floats.Remove(key);
             Values.strings.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            _store = new Store();
-            Save();
         }
 
         public static void Save()

@@ -18,7 +18,7 @@ namespace UnityEngine
 
         /// <summary>
         /// TextAsset: path.bytes (or .json, .txt); GameObject: a prefab from path.json (never part of the scene);
-        /// a component type: that component of such a prefab; Sprite, Material, AudioClip: a blank object named after
+        /// a component type: that component of such a prefab; Sprite, Material: a blank object named after
         /// the path's last part. Null when the file is missing.
         /// </summary>
         public static Object Load(string path, Type type)

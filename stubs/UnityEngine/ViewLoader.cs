@@ -10,7 +10,7 @@
 // the object or an ancestor gets that component), a [Serializable] plain class gets a new instance wired the same way,
 // arrays and lists become empty, strings "".
 // Values: numbers, strings, bools, enum names, arrays of those, [x,y,z] Vector3, [x,y] Vector2, [r,g,b,a] Color, a path
-// string for a Sprite/Material/AudioClip/TextAsset; a JSON object for a GameObject/Transform/Component/[Serializable]
+// string for a Sprite/Material/TextAsset; a JSON object for a GameObject/Transform/Component/[Serializable]
 // field is applied to the wired child ("name","active","layer","position","components","children" as at the top, other
 // keys are the component's fields); a JSON array of objects for an array/List of components (or GameObjects, or
 // [Serializable] classes) makes that many children named "field[i]" carrying the component with those values.

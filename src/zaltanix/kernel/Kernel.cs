@@ -20,14 +20,6 @@ namespace zaltanix.kernel
 
         public bool isCompleted { get; private set; }
 
-        /// <summary>
-        /// Share of the startup tasks completed in the current run, 0 to 1.
-        /// </summary>
-        public float progress
-        {
-            get { return startupTasks.Count == 0 ? 1f : (float)_completedCount / startupTasks.Count; }
-        }
-
         private void Start()
         {
             Run();

@@ -7,12 +7,10 @@ namespace zaltanix.kernel
     /// </summary>
     public class LoginErrorEvent : IMessageBusEvent
     {
-        public readonly int result;
         public readonly ErrorCodes errorCode;
 
         public LoginErrorEvent(int result, ErrorCodes errorCode)
         {
-            this.result = result;
             this.errorCode = errorCode;
         }
     }

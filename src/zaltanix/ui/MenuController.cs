@@ -10,14 +10,6 @@ namespace zaltanix.ui
         private readonly List<PopupMenu> _popups = new List<PopupMenu>();
 
         /// <summary>
-        /// The open popups, bottom first.
-        /// </summary>
-        public IReadOnlyList<PopupMenu> popups
-        {
-            get { return _popups; }
-        }
-
-        /// <summary>
         /// The popup on top, or null when none is open.
         /// </summary>
         public BasicMenu PeekTopPopup()

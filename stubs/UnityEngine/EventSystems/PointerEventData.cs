@@ -5,10 +5,7 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem)
         {
-            this.eventSystem = eventSystem;
         }
-
-        public EventSystem eventSystem { get; private set; }
 
         public Vector2 position { get; set; }
     }
