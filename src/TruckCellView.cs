@@ -47,12 +47,12 @@ namespace zaltanix.idlechoco
         public bool active { get; set; }
         public bool isInjected { get; set; }
         public FarmModel farmModel { get; private set; }
-        public double price { get; private set; }
-        public int truckLevel { get; private set; }
+        public double price { get; protected set; }
+        public int truckLevel { get; protected set; }
         private OnTruckCellViewClick _clickCallback;
         private static Color _addIconColor;
-        private eButtonState _buttonState;
-        private int _truckMaxLevel;
+        protected eButtonState _buttonState;
+        protected int _truckMaxLevel;
         private float _holdTimeLeft;
         private Coroutine _refreshButtonHoldCoroutine;
         private bool _hasExitButton;
@@ -85,7 +85,7 @@ namespace zaltanix.idlechoco
             Refresh();
         }
 
-        public void Refresh()
+        public virtual void Refresh()
         {
             truckLevel = farmModel.GetTruckLevel(dataIndex);
             // Max level is the last index of truck_max_boxes, so a table of 5 entries gives levels
@@ -172,7 +172,7 @@ namespace zaltanix.idlechoco
             if (truckLevel < _truckMaxLevel)
             {
                 FarmStaticModel staticModel = farmModel.staticModel;
-                double[] truckPrice = staticModel.truck_prices[truckLevel + 1];
+                double[] truckPrice = GetPrices(staticModel)[truckLevel + 1];
                 int currency = 0;
                 price = truckPrice[currency];
                 price += price * farmModel.vehicleCostMultiplier;
@@ -188,7 +188,15 @@ namespace zaltanix.idlechoco
             }
         }
 
-        public void RefreshButton()
+        /// <summary>
+        /// The price table by level: the trucks' here.
+        /// </summary>
+        protected virtual double[][] GetPrices(FarmStaticModel staticModel)
+        {
+            return staticModel.truck_prices;
+        }
+
+        public virtual void RefreshButton()
         {
             // COMPLETED is final until Refresh resets the state.
             if (_buttonState == eButtonState.COMPLETED)   return;

@@ -53,5 +53,33 @@ namespace Tests
             Assert.Equal(capacity + farm.staticModel.vehicle_max_fruits[0], farm.vehicleCapacity);
             Assert.EndsWith("2/3", game.Menu<ShippingDepotPopup>().title.text);
         }
+            [Fact]
+        public void HoldingAVehicleUpgradeRepeatsItWhileTheMoneyLastsUpToCompleted()
+        {
+            GameBoot game = new GameBoot().CloseStartupPopups();
+            FarmModel farm = OpenPopup(game, 50);
+            string cell = "ShippingDepotPopup/vehiclesScroller/cells[0]";
+
+            game.Click(cell, "OnButtonPointerDown");
+            game.Frames(1f);
+            game.Click(cell, "OnButtonPointerUp");
+            Assert.Equal(0, farm.dynamicModel.vehicleLevels[0]);
+            Assert.True(game.model.currentMoney >= 50);
+
+            game.model.currentMoney = 1e7;
+            game.Click(cell, "OnButtonPointerDown");
+            game.Frames(0.75f);
+            Assert.InRange(farm.dynamicModel.vehicleLevels[0], 2, 8);
+            game.Frames(1f);
+            game.Click(cell, "OnButtonPointerUp");
+
+            double[][] prices = farm.staticModel.vehicle_prices;
+            double spent = 0;
+            for (int level = 1; level < prices.Length; level++) spent += prices[level][0];
+            Assert.Equal(prices.Length - 1, farm.dynamicModel.vehicleLevels[0]);
+            // Plus what the farm earned during the hold.
+            Assert.InRange(game.model.currentMoney, 1e7 - spent, 1e7 - spent + 5);
+            Assert.Contains("completedIconObject: Completed", Play.Program.Show(game.container));
+        }
     }
 }
