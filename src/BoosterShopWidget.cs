@@ -19,7 +19,7 @@ namespace zaltanix.idlechoco
         public TextMeshProUGUI amountLabel;
 
         [Inject] private IAssetProvider _assetProvider;
-        [Inject(Id = "localplayer")] private GameDynamicModel _gameDynamicModel;
+        [Inject(Id = "localplayer")] protected GameDynamicModel _gameDynamicModel;
 
         public BoosterStaticModel boosterStaticModel { get; private set; }
         public ShopWidget.OnPurchase purchaseCallback { get; private set; }
@@ -51,13 +51,21 @@ namespace zaltanix.idlechoco
         }
 
         /// <summary>
-        /// Shows the amount of this booster the player owns (0 when none).
+        /// How many of this booster the player owns (0 when none).
         /// </summary>
-        public void RefreshButton()
+        public int GetAmount()
         {
             int amount;
             _gameDynamicModel.items.TryGetValue(boosterStaticModel.id, out amount);
-            amountLabel.text = "x" + amount.ToDotSeparated();
+            return amount;
+        }
+
+        /// <summary>
+        /// Shows the amount of this booster the player owns.
+        /// </summary>
+        public virtual void RefreshButton()
+        {
+            amountLabel.text = "x" + GetAmount().ToDotSeparated();
         }
     }
 }

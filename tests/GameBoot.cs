@@ -57,5 +57,22 @@ namespace Tests
         }
 
         public void Click(string path, string method, string argument = null) { Program.Click(path, method, argument); }
+
+        /// <summary>
+        /// A click whose purchase the app store stand-in pays, then frames for that many seconds.
+        /// </summary>
+        public void ClickPaid(string path, string method, float seconds)
+        {
+            StoreStandIn.AppStore.paysPurchases = true;
+            try
+            {
+                Click(path, method);
+                Frames(seconds);
+            }
+            finally
+            {
+                StoreStandIn.AppStore.paysPurchases = false;
+            }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using Play;
 using UnityEngine;
 using Xunit;
 using Zaltanix.Core.Game.Audio;
@@ -57,6 +58,27 @@ namespace Tests
             Assert.True(game.model.currentMoney > money);
             game.Tap("Silo0");
             Assert.True(game.Menu<SilosPopup>().isVisible);
+        }
+
+        [Fact]
+        public void ThePopupsButtonPrestigesForTheSeedsEarnedAndDoesNothingWhileNoneWouldBe()
+        {
+            GameBoot game = new GameBoot().CloseStartupPopups();
+            game.Click("MainMenu", "OnPrestigeButtonClick");
+            PrestigePopup popup = game.Menu<PrestigePopup>();
+            Assert.False(popup.prestigeButton.gameObject.activeSelf);
+            game.Click("PrestigePopup", "OnPrestigeButtonClick");
+            Assert.True(popup.isVisible);
+            Assert.Equal(0, game.model.prestigeDoneCount);
+
+            // 1e7 seeds per square root of the money over 1e21 (the data's divider).
+            game.model.totalMoneyEarned = 1.6e8;
+            game.Frames(Program.FRAME);
+            Assert.Equal("+4", popup.seedsEarnedLabel.text);
+            game.Click("PrestigePopup", "OnPrestigeButtonClick");
+            Assert.False(popup.isVisible);
+            Assert.Equal(4, game.model.infinitySeeds);
+            Assert.Equal(1, game.model.prestigeDoneCount);
         }
 
         [Fact]

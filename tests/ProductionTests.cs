@@ -73,6 +73,20 @@ namespace Tests
         }
 
         [Fact]
+        public void AVideoWatchedFromThePopupAddsAVideoPowerUpOnceItHasPlayed()
+        {
+            GameBoot game = new GameBoot().CloseStartupPopups();
+            game.Click("MainMenu", "OnVideoButtonClick");
+            game.Click("MultiplyEarningsPopup", "OnWatchButtonClick");
+            Assert.Equal(0, game.model.finishVideoPowerUpTimestamp);
+
+            game.Frames(Program.FRAME);
+            int now = game.Resolve<ServerTimeController>().GetServerTimestamp();
+            Assert.Equal(now + game.gameController.GetVideoBonusDuration(), game.model.finishVideoPowerUpTimestamp);
+            Assert.Equal("30m left (up to 4h)", game.Menu<MultiplyEarningsPopup>().timeLeftLabel.text);
+        }
+
+        [Fact]
         public void FullTransportAndFullCropRaiseTheMechanicsAndTheKitchensAlerts()
         {
             GameBoot game = new GameBoot().CloseStartupPopups();

@@ -1,6 +1,5 @@
 using System.Linq;
 using Play;
-using StoreStandIn;
 using UnityEngine;
 using Xunit;
 using Zaltanix.Core.Game.Base.Model.Sales;
@@ -19,6 +18,17 @@ namespace Tests
         private static SaleDynamicModel LocalSale(DiContainer container)
         {
             return container.Resolve<GameDynamicModel>().sales.Values.Single();
+        }
+
+        /// <summary>
+        /// Buys the day's sale from its popup in a store that pays (the first start's sale gives two BOLT_2).
+        /// </summary>
+        public static SaleDynamicModel BuyTheDaysSale(GameBoot game)
+        {
+            game.Click("MainMenu/saleButtonWidgets[0]", "OnButtonClick");
+            SaleDynamicModel sale = game.Menu<SalePopup>().saleDynamicModel;
+            game.ClickPaid("SalePopup", "OnBuyButtonClick", 1.5f);
+            return sale;
         }
 
         [Fact]
@@ -89,18 +99,7 @@ namespace Tests
         public void APaidPurchaseGivesTheSaleAndSchedulesTheNextLocalSaleForTomorrow()
         {
             GameBoot game = new GameBoot().CloseStartupPopups();
-            game.Click("MainMenu/saleButtonWidgets[0]", "OnButtonClick");
-            SaleDynamicModel sale = game.Menu<SalePopup>().saleDynamicModel;
-            AppStore.paysPurchases = true;
-            try
-            {
-                game.Click("SalePopup", "OnBuyButtonClick");
-                game.Frames(1.5f);
-            }
-            finally
-            {
-                AppStore.paysPurchases = false;
-            }
+            SaleDynamicModel sale = BuyTheDaysSale(game);
 
             Assert.False(game.Menu<SalePopup>().isVisible);
             Assert.False(game.Menu<WaitPopup>().isVisible);

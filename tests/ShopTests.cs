@@ -1,6 +1,5 @@
 using System.Linq;
 using Play;
-using StoreStandIn;
 using Xunit;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using zaltanix.corebase.user;
@@ -54,16 +53,7 @@ namespace Tests
             int gems = userController.GetResourceAmount("gems");
             int seeds = userController.GetResourceAmount("ancient_seeds");
 
-            AppStore.paysPurchases = true;
-            try
-            {
-                game.Click(widget.name, "OnButtonClick");
-                game.Frames(Program.FRAME);
-            }
-            finally
-            {
-                AppStore.paysPurchases = false;
-            }
+            game.ClickPaid(widget.name, "OnButtonClick", Program.FRAME);
 
             int newGems = gems + widget.inAppStaticModel.GetResourceAmount(0);
             Assert.Equal(newGems, userController.GetResourceAmount("gems"));

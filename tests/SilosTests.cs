@@ -1,4 +1,3 @@
-using StoreStandIn;
 using Xunit;
 using zaltanix.idlechoco;
 
@@ -56,16 +55,7 @@ namespace Tests
             GameBoot game = new GameBoot().CloseStartupPopups();
             GameConfigStaticModel config = game.Resolve<GameStaticModel>().GetGameConfig();
             OpenPopup(game, config.max_silos[0], 1e12);
-            AppStore.paysPurchases = true;
-            try
-            {
-                game.Click("SilosPopup", "OnBuyLicenseButtonClick");
-                game.Frames(1f);
-            }
-            finally
-            {
-                AppStore.paysPurchases = false;
-            }
+            game.ClickPaid("SilosPopup", "OnBuyLicenseButtonClick", 1f);
 
             Assert.Equal(1, game.model.GetResearchByTemplateId("PRO_LICENSE").level);
             Assert.False(game.Menu<SilosPopup>().proLicenseWidget.activeSelf);

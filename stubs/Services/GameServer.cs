@@ -66,6 +66,9 @@ namespace GameServerStandIn
                 case "claim_quest":
                     answer = ClaimQuest(request);
                     break;
+                case "use_item":
+                    answer = UseItem(request);
+                    break;
                 case "purchase_sale":
                     JToken sale = FindById(ReadData("GameStaticModel")["sales"], (string)request["saleId"]);
                     answer = sale == null ? Error("SaleNotFound") : Claim(request, (string)sale["in_app"]);
@@ -242,6 +245,28 @@ namespace GameServerStandIn
             Store();
             JObject dynamic = new JObject { ["premiumResearches"] = record["dynamic"]["premiumResearches"], ["items"] = record["dynamic"]["items"] };
             return new JObject { ["user"] = record["user"], ["game_dynamic"] = dynamic };
+        }
+
+        /// <summary>
+        /// Takes one of an owned item from the user's items (dropping it at none). Answers the items of its dynamic
+        /// model.
+        /// </summary>
+        private static JObject UseItem(JObject request)
+        {
+            JToken record = FindUser(request);
+            if (record == null)
+                return Error("UserNotFound");
+            JObject items = (JObject)record["dynamic"]["items"];
+            string id = (string)request["itemId"] ?? "";
+            int amount = (int?)items[id] ?? 0;
+            if (amount <= 0)
+                return Error("ItemNotOwned");
+            if (amount == 1)
+                items.Remove(id);
+            else
+                items[id] = amount - 1;
+            Store();
+            return new JObject { ["game_dynamic"] = new JObject { ["items"] = items } };
         }
 
         private static JToken FindById(JToken list, string id)

@@ -12,6 +12,7 @@ namespace zaltanix.kernel
         SocialNetworkLinkDoesNotExist,
         InAppNotFound,
         SaleNotFound,
-        QuestNotClaimable
+        QuestNotClaimable,
+        ItemNotOwned
     }
 }
