@@ -2,9 +2,6 @@ using TMPro;
 using Zaltanix.Core.Game.Base.Model.Quests;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zaltanix.Frameworks.Quests.Warehouses;
-using zaltanix.corebase.user;
-using zaltanix.coreserver.calls;
-using zaltanix.json;
 using Zenject;
 
 namespace zaltanix.idlechoco
@@ -18,11 +15,6 @@ namespace zaltanix.idlechoco
         public TextMeshProUGUI rewardLabel;
 
         [Inject] private QuestsGroupsWarehouse _questsGroupsWarehouse;
-        [Inject] private CallFactory _callFactory;
-        [Inject] private IJsonSystem _jsonSystem;
-        [Inject] private UserController _userController;
-        [Inject(Id = "localplayer")] private UserModel _userModel;
-        [Inject(Id = "localplayer")] private GameDynamicModel _gameDynamicModel;
 
         private Quest _quest;
 
@@ -40,16 +32,7 @@ namespace zaltanix.idlechoco
         /// </summary>
         public void OnClaimButtonClick()
         {
-            CallClaimQuest call = _callFactory.Create<CallClaimQuest>();
-            call.questId = _quest.Id;
-            call.Call(reply =>
-            {
-                _jsonSystem.PopulateObject(call.user.ToString(), _userModel);
-                _jsonSystem.PopulateObject(call.game_dynamic.ToString(), _gameDynamicModel);
-                _userController.Show(_userModel);
-                _quest.IsClaimed = true;
-                Hide();
-            }, reply => Hide());
+            _questsGroupsWarehouse.Claim(_quest, Hide, Hide);
         }
     }
 }

@@ -47,6 +47,33 @@ namespace Tests
         }
 
         [Fact]
+        public void ACompletedQuestClaimedThroughThePopupGivesItsRewardAndTheNextQuestForGood()
+        {
+            GameBoot game = new GameBoot().CloseStartupPopups();
+            Quest quest = game.model.currentQuest;
+            QuestPopup popup = game.Menu<QuestPopup>();
+            game.Tap("QuestSign");
+            Assert.True(popup.disabledClaimButton.gameObject.activeSelf && !popup.claimButton.gameObject.activeSelf);
+            game.Click("QuestPopup", "OnClaimButtonClick");
+            Assert.True(popup.isVisible);
+            Assert.Same(quest, game.model.currentQuest);
+
+            popup.Hide();
+            game.gameController.farmSystem.GetModel(0).plants = quest.Template.local_goal_values[0] - 1;
+            game.Tap("Belt0");
+            game.Tap("QuestSign");
+            Assert.Equal("Completed", popup.stateLabel.text);
+            game.Click("QuestPopup", "OnClaimButtonClick");
+            Assert.False(popup.isVisible);
+            Assert.Equal("55", game.Menu<MainMenu>().gemsLabel.text);
+            Assert.Equal("QUEST_MONEY_SECOND_1", game.model.currentQuest.Id);
+            Assert.True(UnityEngine.Object.FindObjectOfType<QuestSign>().pendingSign.activeSelf);
+
+            GameBoot second = new GameBoot(game.dataPath).CloseStartupPopups();
+            Assert.DoesNotContain(quest.Id, second.Resolve<QuestsGroupsWarehouse>().Find("DEFAULT_QUEST").Data.quests);
+        }
+
+        [Fact]
         public void WithNoQuestLeftAChallengeOfTheExactFarmLevelsIsSetAndCompletesWithEveryFarmsPlants()
         {
             string dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
@@ -74,6 +101,9 @@ namespace Tests
             controller.SetNewChallenge();
             Quest challenge = game.model.currentChallenge;
             Assert.Equal("CHALLENGE_1", challenge.Id);
+            game.Click("MainMenu", "OnQuestButtonClick");
+            ChallengesPopup popup = game.Menu<ChallengesPopup>();
+            Assert.Equal("Watermelon Farm: level 0, plants 10/1.000", popup.farmLabels[3].text);
 
             FarmModel[] farms = controller.farmSystem.modelManager.models.ToArray();
             for (int i = 0; i < farms.Length - 1; i++)
@@ -87,6 +117,7 @@ namespace Tests
             game.Frames(0.5f);
             Assert.Equal(1, game.model.currentLocalChallenges[challenge.Template.group_id].progressValue);
             Assert.Null(game.model.currentChallenge);
+            Assert.True(popup.noChallengeLabel.gameObject.activeSelf && !popup.farmLabels[0].gameObject.activeSelf);
             Assert.True(game.Menu<ChallengeNotificationMenu>().isVisible);
             Assert.Equal("Challenge tier 1 completed!", game.Menu<ChallengeNotificationMenu>().messageLabel.text);
         }

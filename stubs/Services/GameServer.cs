@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -144,7 +145,8 @@ namespace GameServerStandIn
 
         /// <summary>
         /// Gives a completed, unclaimed quest's reward (resource_ids[i], resource_amounts[i] of the quest's data) to
-        /// the user's resources and marks it claimed. Answers the user and the quests of its dynamic model.
+        /// the user's resources and marks it claimed. A quest of DEFAULT_QUEST is completed in the game, so it is
+        /// taken while not claimed. Answers the user and the quests of its dynamic model.
         /// </summary>
         private static JObject ClaimQuest(JObject request)
         {
@@ -152,10 +154,14 @@ namespace GameServerStandIn
             if (record == null)
                 return Error("UserNotFound");
             string questId = (string)request["questId"] ?? "";
-            JToken state = record["dynamic"]["quests"][questId];
+            JObject data = ReadData("GameStaticModel");
+            JObject quests = (JObject)record["dynamic"]["quests"];
+            if (quests[questId] == null && FindById(data["quest_groups"], "DEFAULT_QUEST")["quests"].Values<string>().Contains(questId))
+                quests[questId] = new JObject { ["completed"] = true, ["claimed"] = false };
+            JToken state = quests[questId];
             if (state == null || !(bool)state["completed"] || (bool)state["claimed"])
                 return Error("QuestNotClaimable");
-            JToken quest = FindById(ReadData("GameStaticModel")["quests"], questId);
+            JToken quest = FindById(data["quests"], questId);
             JObject resources = (JObject)record["user"]["resources"];
             for (int i = 0; i < ((JArray)quest["resource_ids"]).Count; i++)
             {
