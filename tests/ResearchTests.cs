@@ -1,10 +1,13 @@
+using System.Linq;
+using Play;
+using StoreStandIn;
 using Xunit;
 using zaltanix.idlechoco;
 
 namespace Tests
 {
     /// <summary>
-    /// Issue 10: FarmSystem.UpgradeResearch on the started game (no screen of the code calls it).
+    /// Issue 10: FarmSystem.UpgradeResearch on the started game; issue 25: the research popups.
     /// </summary>
     public class ResearchTests
     {
@@ -73,6 +76,67 @@ namespace Tests
 
             Assert.True(farmSystem.UpgradeResearch(farm, manager));
             Assert.Equal(extractorLevel + 1, farm.dynamicModel.extractorLevel);
+        }
+
+        [Fact]
+        public void UpgradeClickSpendsTheShownPriceUntilCompletedAndNothingWithoutMoney()
+        {
+            GameBoot game = new GameBoot().CloseStartupPopups();
+            game.model.currentMoney = 90;
+            game.Tap("Laboratory0");
+            ResearchWidget row = game.Menu<ResearchPopup>().researchWidgets[2];
+            Assert.Equal("RIPE_FRUIT", row.researchModel.templateId);
+            Assert.True(row.disabledUpgradeButton.gameObject.activeSelf);
+            double money = game.model.currentMoney;
+
+            game.Click("ResearchPopup/researchWidgets[2]", "OnUpgradeButtonClick");
+            Assert.Equal(0, row.researchModel.level);
+            Assert.Equal(money, game.model.currentMoney);
+
+            game.model.currentMoney = 1000;
+            game.Frames(Program.FRAME);
+            Assert.True(row.upgradeButton.gameObject.activeSelf);
+            Assert.Equal("100", row.upgradeButton.label.text);
+            money = game.model.currentMoney;
+            game.Click("ResearchPopup/researchWidgets[2]", "OnUpgradeButtonClick");
+            Assert.Equal(money - 100, game.model.currentMoney, 6);
+            Assert.Equal("1/10", row.levelLabel.text);
+            Assert.Equal("150", row.upgradeButton.label.text);
+
+            row.researchModel.level = row.researchModel.staticModel.max_level - 1;
+            game.model.currentMoney = 1e9;
+            game.Click("ResearchPopup/researchWidgets[2]", "OnUpgradeButtonClick");
+            Assert.True(row.completedLabel.gameObject.activeSelf);
+            Assert.False(row.upgradeButton.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void PremiumResearchIsBoughtOnlyWhenTheStorePays()
+        {
+            GameBoot game = new GameBoot().CloseStartupPopups();
+            game.Click("MainMenu", "OnPremiumResearchButtonClick");
+            ResearchWidget row = game.Menu<PremiumResearchPopup>().researchWidgets
+                .First(widget => widget.researchModel.templateId == "CHEF_1");
+            string path = "PremiumResearchPopup/" + row.name + "/shopWidget";
+
+            game.Click(path, "OnButtonClick");
+            game.Frames(Program.FRAME);
+            Assert.False(game.gameController.IsPremiumResearchPurchased("CHEF_1"));
+            Assert.True(row.shopWidget.gameObject.activeSelf);
+
+            AppStore.paysPurchases = true;
+            try
+            {
+                game.Click(path, "OnButtonClick");
+                game.Frames(Program.FRAME);
+            }
+            finally
+            {
+                AppStore.paysPurchases = false;
+            }
+            Assert.Equal(1, row.researchModel.level);
+            Assert.True(row.completedLabel.gameObject.activeSelf);
+            Assert.False(row.shopWidget.gameObject.activeSelf);
         }
     }
 }

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using Zenject;
+
+namespace zaltanix.idlechoco
+{
+    /// <summary>
+    /// A row of the research popups: a research's name, description and level, and either its next level for the
+    /// farm's money (enabled, disabled or completed, following the money) or, without a farm, its in-app through a
+    /// ShopWidget (completed once bought).
+    /// </summary>
+    public class ResearchWidget : MonoBehaviour
+    {
+        public TextMeshProUGUI nameLabel;
+        public TextMeshProUGUI descriptionLabel;
+        public TextMeshProUGUI levelLabel;
+        public BasicButton upgradeButton;
+        public BasicButton disabledUpgradeButton;
+        public TextMeshProUGUI completedLabel;
+        public ShopWidget shopWidget;
+
+        [Inject] private GameController _gameController;
+        [Inject] private GameStaticModel _gameStaticModel;
+        [Inject] private FarmSystem _farmSystem;
+
+        public ResearchModel researchModel { get; private set; }
+        public double price { get; private set; }
+        private FarmModel _farmModel;
+        private Action _refreshCallback;
+        private TruckCellView.eButtonState _buttonState;
+
+        /// <summary>
+        /// Shows the researches in the widgets in order and hides the rest.
+        /// </summary>
+        public static void Show(ResearchWidget[] widgets, IEnumerable<ResearchModel> researches, FarmModel farmModel, Action refreshCallback)
+        {
+            int index = 0;
+            foreach (ResearchModel research in researches)
+                widgets[index++].Show(research, farmModel, refreshCallback);
+            for (; index < widgets.Length; index++)
+                widgets[index].gameObject.SetActive(false);
+        }
+
+        /// <summary>
+        /// Shows a farm's research, or a premium research when farmModel is null; refreshCallback runs after a purchase.
+        /// </summary>
+        public void Show(ResearchModel newResearchModel, FarmModel farmModel, Action refreshCallback)
+        {
+            gameObject.SetActive(true);
+            researchModel = newResearchModel;
+            _farmModel = farmModel;
+            _refreshCallback = refreshCallback;
+            ResearchStaticModel staticModel = researchModel.staticModel;
+            nameLabel.text = Language.Get(staticModel.id, "RESEARCHES");
+            descriptionLabel.text = string.Format(Language.Get(staticModel.id + "_DESC", "RESEARCHES"), researchModel.GetDescriptionValue());
+            levelLabel.text = researchModel.level + "/" + staticModel.max_level;
+            completedLabel.text = Language.Get("UI_RESEARCH_WIDGET_COMPLETED");
+
+            bool completed = farmModel == null ? _gameController.IsPremiumResearchPurchased(staticModel.id) : researchModel.level >= staticModel.max_level;
+            completedLabel.gameObject.SetActive(completed);
+            upgradeButton.gameObject.SetActive(false);
+            disabledUpgradeButton.gameObject.SetActive(false);
+            shopWidget.Hide();
+            _buttonState = completed ? TruckCellView.eButtonState.COMPLETED : TruckCellView.eButtonState.NONE;
+            if (completed)
+                return;
+
+            if (farmModel == null)
+            {
+                shopWidget.SetInAppStaticModel(_gameStaticModel.GetInApp(staticModel.in_app));
+                shopWidget.SetPurchaseCallback(OnShopWidgetPurchase);
+                shopWidget.Show();
+                return;
+            }
+
+            // As FarmSystem.UpgradeResearch prices one level.
+            price = ResearchModel.GetPrice(staticModel.prices[farmModel.staticModel.type_index], researchModel.level);
+            price += price * farmModel.researchCostMultiplier;
+            upgradeButton.label.text = price.ToShortUnit(out string unit) + unit;
+            disabledUpgradeButton.label.text = upgradeButton.label.text;
+            Update();
+        }
+
+        private void Update()
+        {
+            if (_farmModel == null || _buttonState == TruckCellView.eButtonState.COMPLETED)
+                return;
+            TruckCellView.eButtonState state = _gameController.model.currentMoney < price
+                ? TruckCellView.eButtonState.DISABLED : TruckCellView.eButtonState.ENABLED;
+            if (state == _buttonState)
+                return;
+            _buttonState = state;
+            upgradeButton.gameObject.SetActive(state == TruckCellView.eButtonState.ENABLED);
+            disabledUpgradeButton.gameObject.SetActive(state == TruckCellView.eButtonState.DISABLED);
+        }
+
+        public void OnUpgradeButtonClick()
+        {
+            if (_farmSystem.UpgradeResearch(_farmModel, researchModel, 1))
+                _refreshCallback();
+        }
+
+        private void OnShopWidgetPurchase()
+        {
+            _gameController.RefreshPremiumResearches();
+            _refreshCallback();
+        }
+    }
+}
