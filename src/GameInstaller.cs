@@ -108,6 +108,7 @@ namespace zaltanix.idlechoco
             container.Bind<Kernel>().FromInstance(kernel);
             kernel.startupTasks.AddRange(new Task[]
             {
+                kernelObject.AddComponent<TaskShowQuitDialog>(),
                 kernelObject.AddComponent<TaskSetupGraphics>(),
                 kernelObject.AddComponent<TaskIdleChocoLoginOrRegister>(),
                 kernelObject.AddComponent<TaskLoadSave>(),
@@ -117,12 +118,16 @@ namespace zaltanix.idlechoco
                 kernelObject.AddComponent<TaskShowMainMenu>(),
                 kernelObject.AddComponent<TaskShowWelcomeBackPopup>(),
                 kernelObject.AddComponent<TaskShowDailyRewardPopup>(),
-                kernelObject.AddComponent<TaskShowSalePopup>(),
-                kernelObject.AddComponent<TaskShowQuitDialog>()
+                kernelObject.AddComponent<TaskShowSalePopup>()
             });
             kernel.endTask = kernelObject.AddComponent<TaskEndGame>();
 
             NativeBackButtonController.Init(messageBus, menuController);
+            // A player who stayed signed in is signed in again before the game loads.
+            if (PlayerPrefsX.GetBool("HasBeenAuthenticated"))
+            {
+                container.Resolve<IAuthenticationSystem>().Authenticate(id => { }, Debug.LogError);
+            }
             SceneManager.MarkLoaded(GAME_SCENE_BUILD_INDEX);
 
             foreach (GameObject root in new List<GameObject> { eventSystem, gameController, map, kernelObject })

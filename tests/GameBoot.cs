@@ -26,6 +26,17 @@ namespace Tests
             Frames(1f);
         }
 
+        /// <summary>
+        /// A second start on the data of a first one that ran its main tutorial and quit, so the
+        /// day's startup popups show.
+        /// </summary>
+        public static GameBoot Returning()
+        {
+            GameBoot first = new GameBoot();
+            Application.Quit();
+            return new GameBoot(first.dataPath);
+        }
+
         public GameController gameController { get { return container.Resolve<GameController>(); } }
         public GameModel model { get { return gameController.model; } }
         public T Resolve<T>() { return container.Resolve<T>(); }

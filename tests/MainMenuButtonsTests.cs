@@ -1,3 +1,6 @@
+using System.IO;
+using Play;
+using UnityEngine;
 using Xunit;
 using Zaltanix.Core.Game.Authentication;
 using Zaltanix.Core.Game.Utils;
@@ -32,7 +35,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GooglePlayButtonSignsInKeepsItAndShowsConnected()
+        public void GooglePlayButtonSignsInKeepsItAndShowsConnectedAndTheNextStartSignsInBeforeTheLoad()
         {
             GameBoot game = new GameBoot().CloseStartupPopups();
             IAuthenticationSystem authentication = game.Resolve<IAuthenticationSystem>();
@@ -41,12 +44,20 @@ namespace Tests
             Assert.False(authentication.IsAuthenticated());
             Assert.Equal(colors.GetAssociatedColor("googlePlayButtonDisconnected"), mainMenu.googlePlayButton.icon.color);
 
+            game.model.currentMoney = FarmSystem.achievement_cash_money[0];
             game.Click("MainMenu", "OnGooglePlayButtonClick");
 
             Assert.True(authentication.IsAuthenticated());
             Assert.NotNull(authentication.GetUserId());
             Assert.True(PlayerPrefsX.GetBool("HasBeenAuthenticated"));
             Assert.Equal(colors.GetAssociatedColor("googlePlayButtonConnected"), mainMenu.googlePlayButton.icon.color);
+
+            // The next start signs in before the load, whose re-check of achievements unlocks the money's.
+            Application.Quit();
+            game = new GameBoot(game.dataPath).CloseStartupPopups();
+            Assert.True(game.Resolve<IAuthenticationSystem>().IsAuthenticated());
+            Assert.Contains("social: connected", Program.Show(game.container));
+            Assert.Contains("CASH_MONEY_1", File.ReadAllText(Path.Combine(game.dataPath, "playgames.json")));
         }
     }
 }

@@ -53,7 +53,7 @@ namespace Tests
 
             WelcomeBackPopup popup = game.Menu<WelcomeBackPopup>();
             Assert.True(popup.isVisible);
-            Assert.Equal(save.money.ToString("0", CultureInfo.InvariantCulture), popup.oldMoneyLabel.text);
+            Assert.Equal(((int)save.money).ToString(), popup.oldMoneyLabel.text);
             // About 300 s at the starter farm's rate (the next start's clock begins at the wall clock).
             double earned = double.Parse(popup.moneyEarnedLabel.text.TrimStart('+'), CultureInfo.InvariantCulture);
             Assert.InRange(earned, game.model.baseMoneyEarnings * 290, game.model.baseMoneyEarnings * 301);

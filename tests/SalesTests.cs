@@ -24,7 +24,7 @@ namespace Tests
         [Fact]
         public void TwoStartsOnConsecutiveDaysCreateTheTiersSalesInTurn()
         {
-            GameBoot first = new GameBoot();
+            GameBoot first = GameBoot.Returning();
             string[] tier = first.Resolve<GameStaticModel>().GetSaleTier(TaskCreateLocalSale.LOCAL_SALE_TIER_ID).sales;
             SaleDynamicModel firstSale = LocalSale(first.container);
             Assert.Equal(tier[0], firstSale.id);
@@ -53,9 +53,13 @@ namespace Tests
             Assert.Equal(firstSale.start_time + DAY, secondSale.start_time);
             Assert.NotNull(second.Resolve<IWarehouse<ISale>>().Find(secondSale.id));
 
-            // Past the new day's daily reward, the popup shows this sale with its pro licence card.
-            NativeBackButtonController.OnBackButton();
-            Program.RunFrames(0.5f);
+            // Past the welcome back and the new day's daily reward, the popup shows this sale with
+            // its pro licence card.
+            for (int i = 0; i < 2; i++)
+            {
+                NativeBackButtonController.OnBackButton();
+                Program.RunFrames(0.5f);
+            }
             SalePopup secondPopup = second.Resolve<MenuProvider>().GetMenuNow<SalePopup>("SalePopup");
             Assert.Same(secondSale, secondPopup.saleDynamicModel);
             Assert.True(secondPopup.licenseWidget.gameObject.activeSelf);
@@ -64,7 +68,7 @@ namespace Tests
         [Fact]
         public void APurchaseAnsweredUnpaidKeepsTheSaleAndUnlocksTheGems()
         {
-            GameBoot game = new GameBoot().CloseStartupPopups();
+            GameBoot game = GameBoot.Returning().CloseStartupPopups();
             game.Click("MainMenu/saleButtonWidgets[0]", "OnButtonClick");
             SalePopup popup = game.Menu<SalePopup>();
             string saleId = popup.saleDynamicModel.id;
@@ -88,7 +92,7 @@ namespace Tests
         [Fact]
         public void APaidPurchaseGivesTheSaleAndSchedulesTheNextLocalSaleForTomorrow()
         {
-            GameBoot game = new GameBoot().CloseStartupPopups();
+            GameBoot game = GameBoot.Returning().CloseStartupPopups();
             game.Click("MainMenu/saleButtonWidgets[0]", "OnButtonClick");
             SaleDynamicModel sale = game.Menu<SalePopup>().saleDynamicModel;
             AppStore.paysPurchases = true;

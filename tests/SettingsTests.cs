@@ -4,6 +4,7 @@ using Xunit;
 using Zaltanix.Core.Game.Audio;
 using zaltanix.idlechoco;
 using zaltanix.kernel;
+using zaltanix.ui;
 
 namespace Tests
 {
@@ -46,15 +47,20 @@ namespace Tests
         {
             GameBoot game = new GameBoot().CloseStartupPopups();
             game.model.currentMoney = 1234;
-            game.Resolve<SaveSystem>().Save();
             GameModel before = game.model;
 
             OpenSettings(game);
+            game.Click("SettingsPopup", "OnInfoButtoClick");
             game.Click("SettingsPopup", "OnSocialConnectButtonClick");
             LabelPopup label = game.Menu<LabelPopup>();
             Assert.Equal(Language.Get("UI_SETTINGS_SUCCESS_LINKED_MESSAGE"), label.descriptionLabel.text);
             game.Click("LabelPopup", "OnAcceptButtonClick");
-            game.CloseStartupPopups();
+            game.Frames(1f);
+
+            // The restart saved the money played and starts from a clean screen: the main menu alone, shown afresh.
+            Assert.StartsWith("[MainMenu]", Program.Show(game.container));
+            Assert.Single(game.Resolve<MenuProvider>().menus, m => m.isVisible);
+            Assert.Contains("social: connected", Program.Show(game.container));
 
             Assert.False(game.Resolve<RestartManager>().didRestart);
             Assert.True(game.Resolve<Kernel>().isCompleted);

@@ -30,7 +30,7 @@ namespace Tests
         [Fact]
         public void BackOpensTheQuitDialogAndItsAcceptSavesAndQuits()
         {
-            GameBoot game = new GameBoot().CloseStartupPopups();
+            GameBoot game = GameBoot.Returning().CloseStartupPopups();
             ConfirmationPopup dialog = game.Menu<ConfirmationPopup>();
             Back(game);
             Assert.True(dialog.isVisible);
@@ -103,7 +103,7 @@ namespace Tests
         [Fact]
         public void TheDailyRewardHoldsTheStartUntilClosedAndIsClaimedOncePerDay()
         {
-            GameBoot game = new GameBoot();
+            GameBoot game = GameBoot.Returning();
             DailyRewardPopup popup = game.Menu<DailyRewardPopup>();
             Assert.True(popup.isVisible);
             game.Frames(2f);
@@ -112,6 +112,9 @@ namespace Tests
             game.Click("DailyRewardPopup", "OnClaimButtonClick");
             Assert.False(popup.isVisible);
             Assert.Equal("70", game.Menu<MainMenu>().gemsLabel.text);
+            // Back asks to quit while the start still runs.
+            NativeBackButtonController.OnBackButton();
+            Assert.True(game.Menu<ConfirmationPopup>().isVisible);
             game.Frames(0.5f);
             Assert.True(game.Menu<SalePopup>().isVisible);
 

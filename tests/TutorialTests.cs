@@ -1,4 +1,5 @@
 using Play;
+using UnityEngine;
 using Xunit;
 using zaltanix.idlechoco;
 using zaltanix.tutorial;
@@ -49,10 +50,24 @@ namespace Tests
         }
 
         [Fact]
+        public void AFirstStartRunsTheMainTutorialAndSkipsTheDaysPopupsALaterStartDoesNot()
+        {
+            GameBoot game = new GameBoot();
+            Assert.True(game.gameController.userModel.wasMainTutorialShownThisSession);
+            Assert.Equal(TutorialController.FINISHED_PROGRESS, game.gameController.mainTutorial.GetProgress());
+            Assert.False(game.Menu<DailyRewardPopup>().isVisible);
+
+            Application.Quit();
+            game = new GameBoot(game.dataPath);
+            Assert.False(game.gameController.userModel.wasMainTutorialShownThisSession);
+            Assert.True(game.Menu<DailyRewardPopup>().isVisible);
+        }
+
+        [Fact]
         public void SetProgressOnlyGoesForwardAndKeepsTheFinishedMark()
         {
             GameBoot game = new GameBoot();
-            IdleChocoTutorialController tutorial = game.gameController.mainTutorial;
+            IdleChocoTutorialController tutorial = game.gameController.evolveTutorial;
 
             Assert.True(tutorial.SetProgress(5));
             Assert.False(tutorial.SetProgress(3));

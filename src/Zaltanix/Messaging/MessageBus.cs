@@ -6,7 +6,8 @@ namespace Zaltanix.Messaging
 {
     /// <summary>
     /// The one bus behind IMessageBus and IMessageBusGlobalSubscriber. Handlers are kept per event
-    /// type; Notify calls, in subscription order, those subscribed to that type.
+    /// type, each once (the same method on the same object is not added again); Notify calls, in
+    /// subscription order, those subscribed to that type.
     /// </summary>
     public class MessageBus : IMessageBusGlobalSubscriber
     {
@@ -21,7 +22,10 @@ namespace Zaltanix.Messaging
                 _handlers.Add(typeof(T), handlers);
             }
 
-            handlers.Add(handler);
+            if (!handlers.Contains(handler))
+            {
+                handlers.Add(handler);
+            }
         }
 
         public void SubscribeToGlobalBus<T>(Action<T> handler) where T : IMessageBusEvent

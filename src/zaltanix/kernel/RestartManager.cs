@@ -1,13 +1,18 @@
+using zaltanix.idlechoco;
+using zaltanix.ui;
 using Zenject;
 
 namespace zaltanix.kernel
 {
     /// <summary>
-    /// Restarts the game in place: the kernel's end task, then its startup again.
+    /// Restarts the game in place: saves it, runs the kernel's end task, closes the ended game's
+    /// menus and runs the startup again.
     /// </summary>
     public class RestartManager
     {
         [Inject] private Kernel _kernel;
+        [Inject] private SaveSystem _saveSystem;
+        [Inject] private MenuProvider _menuProvider;
 
         private bool _restarting;
 
@@ -23,7 +28,15 @@ namespace zaltanix.kernel
         public void Restart()
         {
             _restarting = true;
-            _kernel.End(_kernel.Run);
+            _saveSystem.Save();
+            _kernel.End(() =>
+            {
+                foreach (BasicMenu menu in _menuProvider.menus)
+                {
+                    menu.HideNow();
+                }
+                _kernel.Run();
+            });
         }
     }
 }
