@@ -13,7 +13,7 @@ namespace Tests
         [Fact]
         public void ABoosterUsedFromTheInventoryRaisesTheEarningsUntilItsEndAndOneNotOwnedChangesNothing()
         {
-            GameBoot game = new GameBoot().CloseStartupPopups();
+            GameBoot game = GameBoot.Returning().CloseStartupPopups();
             SalesTests.BuyTheDaysSale(game);
             BoosterStaticModel bolt = game.Resolve<GameStaticModel>().GetBooster("BOLT_2");
             GameDynamicModel dynamicModel = game.Resolve<GameDynamicModel>();
