@@ -12,6 +12,10 @@ namespace zaltanix.idlechoco
         /// </summary>
         public int type_index;
         /// <summary>
+        /// Money to buy the farm (the first farm is given).
+        /// </summary>
+        public double price;
+        /// <summary>
         /// Pooled effect played at the kitchen on each tap.
         /// </summary>
         public string tap_fx;
@@ -69,6 +73,10 @@ namespace zaltanix.idlechoco
         /// Per vehicle level: [money] to buy or raise a vehicle to that level.
         /// </summary>
         public double[][] vehicle_prices;
+        /// <summary>
+        /// Per crop level: [money] to buy or raise a crop to that level.
+        /// </summary>
+        public double[][] crop_prices;
         /// <summary>
         /// Boxes per minute the truck carries, per truck level.
         /// </summary>

@@ -350,61 +350,7 @@ namespace zaltanix.idlechoco
             // be stored in type order with no gaps.
             for (int i = 0; i < saveModel.farms.Length; i++)
             {
-                SaveFarmModel saveFarm = saveModel.farms[i];
-                FarmDynamicModel farmDynamicModel = new FarmDynamicModel();
-                farmDynamicModel.id = i;
-                farmDynamicModel.level = saveFarm.level;
-                farmDynamicModel.plants = saveFarm.plants;
-                farmDynamicModel.extractorLevel = saveFarm.extractorLevel;
-                for (int j = 0; j < saveFarm.cropLevels.Length; j++)
-                {
-                    int cropLevel = saveFarm.cropLevels[j];
-                    farmDynamicModel.cropLevels.Add(cropLevel);
-                }
-                for (int j = 0; j < saveFarm.vehicleLevels.Length; j++)
-                {
-                    int vehicleLevel = saveFarm.vehicleLevels[j];
-                    farmDynamicModel.vehicleLevels.Add(vehicleLevel);
-                }
-
-                for (int j = 0; j < saveFarm.truckLevels.Length; j++)
-                {
-                    int truckLevel = saveFarm.truckLevels[j];
-                    farmDynamicModel.truckLevels.Add(truckLevel);
-                }
-
-                FarmStaticModel staticModel = gameStaticModel.GetFarmByTypeIndex(i);
-                farmDynamicModel.templateId = staticModel.id;
-                FarmModel farm = new FarmModel(farmDynamicModel, staticModel);
-                farm.fruitLevelDiscovered = saveFarm.fruitLevelDiscovered;
-                // One plant mode of -2 is added per crop level so the two lists stay the same
-                // length.
-                for (int j = 0; j < saveFarm.cropLevels.Length; j++)
-                {
-                    farm.cropPlantModes.Add(-2);
-                }
-
-                // Research levels come from the save by id. Researches missing from the save, or a
-                // null researchLevels dictionary, keep the default level of a new
-                // ResearchDynamicModel.
-                foreach (string researchId in gameStaticModel.Researches)
-                {
-                    ResearchStaticModel researchStaticModel = gameStaticModel.GetResearch(researchId);
-                    ResearchDynamicModel researchDynamicModel = new ResearchDynamicModel();
-                    researchDynamicModel.templateId = researchStaticModel.id;
-
-                    if (saveFarm.researchLevels != null && saveFarm.researchLevels.ContainsKey(researchStaticModel.id))
-                    {
-                        researchDynamicModel.level = saveFarm.researchLevels[researchStaticModel.id];
-                    }
-
-                    ResearchModel researchModel = new ResearchModel(researchDynamicModel, researchStaticModel);
-                    farm.researches.Add(researchModel);
-                }
-
-                // Resistance is set after AddModel, and is filled to maxResistance on every load.
-                farmSystem.AddModel(farm);
-                farm.resistance = farm.maxResistance;
+                AddSaveFarm(i, saveModel.farms[i]);
             }
 
             // The saved quest is kept only if its id is still listed in the default quest group.
@@ -433,6 +379,76 @@ namespace zaltanix.idlechoco
                 SetNewQuest();
             }
             
+            RefreshAchievementsProgress();
+        }
+
+        /// <summary>
+        /// Registers one saved farm, by its type index, with the farm system: a farm of the loaded
+        /// save, or a new one bought.
+        /// </summary>
+        public void AddSaveFarm(int i, SaveFarmModel saveFarm)
+        {
+            FarmDynamicModel farmDynamicModel = new FarmDynamicModel();
+            farmDynamicModel.id = i;
+            farmDynamicModel.level = saveFarm.level;
+            farmDynamicModel.plants = saveFarm.plants;
+            farmDynamicModel.extractorLevel = saveFarm.extractorLevel;
+            for (int j = 0; j < saveFarm.cropLevels.Length; j++)
+            {
+                int cropLevel = saveFarm.cropLevels[j];
+                farmDynamicModel.cropLevels.Add(cropLevel);
+            }
+            for (int j = 0; j < saveFarm.vehicleLevels.Length; j++)
+            {
+                int vehicleLevel = saveFarm.vehicleLevels[j];
+                farmDynamicModel.vehicleLevels.Add(vehicleLevel);
+            }
+
+            for (int j = 0; j < saveFarm.truckLevels.Length; j++)
+            {
+                int truckLevel = saveFarm.truckLevels[j];
+                farmDynamicModel.truckLevels.Add(truckLevel);
+            }
+
+            FarmStaticModel staticModel = gameStaticModel.GetFarmByTypeIndex(i);
+            farmDynamicModel.templateId = staticModel.id;
+            FarmModel farm = new FarmModel(farmDynamicModel, staticModel);
+            farm.fruitLevelDiscovered = saveFarm.fruitLevelDiscovered;
+            // One plant mode of -2 is added per crop level so the two lists stay the same
+            // length.
+            for (int j = 0; j < saveFarm.cropLevels.Length; j++)
+            {
+                farm.cropPlantModes.Add(-2);
+            }
+
+            // Research levels come from the save by id. Researches missing from the save, or a
+            // null researchLevels dictionary, keep the default level of a new
+            // ResearchDynamicModel.
+            foreach (string researchId in gameStaticModel.Researches)
+            {
+                ResearchStaticModel researchStaticModel = gameStaticModel.GetResearch(researchId);
+                ResearchDynamicModel researchDynamicModel = new ResearchDynamicModel();
+                researchDynamicModel.templateId = researchStaticModel.id;
+
+                if (saveFarm.researchLevels != null && saveFarm.researchLevels.ContainsKey(researchStaticModel.id))
+                {
+                    researchDynamicModel.level = saveFarm.researchLevels[researchStaticModel.id];
+                }
+
+                ResearchModel researchModel = new ResearchModel(researchDynamicModel, researchStaticModel);
+                farm.researches.Add(researchModel);
+            }
+
+            // Resistance is set after AddModel, and is filled to maxResistance on every load.
+            farmSystem.AddModel(farm);
+            farm.resistance = farm.maxResistance;
+        }
+
+        /// <summary>
+        /// Unlocks the achievements the current state has earned.
+        /// </summary>
+        public void RefreshAchievementsProgress()
+        {
             // Re-checks achievements for enum values 0 to 17 on every load, so badges earned in
             // the saved state are unlocked again. RefreshAchievementProgress ignores types it has
             // no case for.

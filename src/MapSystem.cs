@@ -195,11 +195,6 @@ namespace zaltanix.idlechoco
         {
             ShowBuildings(mapFarm, true);
 
-            for (int i = 0; i < mapFarm.crops.Length; i++)
-            {
-                mapFarm.crops[i].cropTransform.gameObject.SetActive(farmModel.GetCropLevel(i) >= 0);
-            }
-
             GameObject kitchen = GameObjectPool.instance.getObject(KITCHEN_POOL_NAME);
             kitchen.transform.SetParent(mapFarm.crops[0].cropTransform, false);
             kitchen.transform.localPosition = Vector3.zero;
@@ -220,10 +215,20 @@ namespace zaltanix.idlechoco
             _characterSystem.CreateLaboratoryCharacters(farmModel);
             for (int i = 0; i < mapFarm.crops.Length; i++)
             {
-                if (farmModel.GetCropLevel(i) >= 0)
-                {
-                    _characterSystem.CreateCropCharacters(farmModel, i);
-                }
+                RefreshMapCrop(farmModel, i);
+            }
+        }
+
+        /// <summary>
+        /// Shows the crop when it is bought, with its staff; called once, when the crop is built.
+        /// </summary>
+        public void RefreshMapCrop(FarmModel farmModel, int cropIndex)
+        {
+            bool isBought = farmModel.GetCropLevel(cropIndex) >= 0;
+            GetMapFarm(farmModel).crops[cropIndex].cropTransform.gameObject.SetActive(isBought);
+            if (isBought)
+            {
+                _characterSystem.CreateCropCharacters(farmModel, cropIndex);
             }
         }
 

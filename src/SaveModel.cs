@@ -33,23 +33,30 @@ namespace zaltanix.idlechoco
         public SaveFarmModel[] farms;
 
         /// <summary>
-        /// A new game: the tomato farm at level 0 with one crop, one vehicle and one truck, a few
-        /// plants already growing, one silo and a little money.
+        /// A new game: the tomato farm as a starter farm, one silo and a little money.
         /// </summary>
         public static SaveModel CreateStarterSave()
+        {
+            SaveModel saveModel = new SaveModel();
+            saveModel.money = STARTER_MONEY;
+            saveModel.silos = 1;
+            saveModel.timestamp = -1;
+            saveModel.farms = new SaveFarmModel[] { CreateStarterFarm() };
+            return saveModel;
+        }
+
+        /// <summary>
+        /// A new farm: level 0 with one crop, one vehicle and one truck and a few plants already
+        /// growing.
+        /// </summary>
+        public static SaveFarmModel CreateStarterFarm()
         {
             SaveFarmModel farm = new SaveFarmModel();
             farm.plants = STARTER_PLANTS;
             farm.cropLevels = new int[] { 0 };
             farm.vehicleLevels = new int[] { 0 };
             farm.truckLevels = new int[] { 0 };
-
-            SaveModel saveModel = new SaveModel();
-            saveModel.money = STARTER_MONEY;
-            saveModel.silos = 1;
-            saveModel.timestamp = -1;
-            saveModel.farms = new SaveFarmModel[] { farm };
-            return saveModel;
+            return farm;
         }
     }
 }
