@@ -36,7 +36,7 @@ namespace zaltanix.idlechoco
             FarmStaticModel staticModel = farmModel.staticModel;
             int level = farmModel.dynamicModel.level;
             int nextLevel = Mathf.Min(level + 1, lastLevel);
-            levelLabel.text = string.Format(Language.Get("UI_EVOLUTION_POPUP_LEVEL", "UI"), level);
+            levelLabel.text = string.Format(Language.Get("UI_EVOLUTION_POPUP_LEVEL", "UI"), level + 1);
             fruitLabel.text = string.Format(Language.Get("UI_EVOLUTION_POPUP_FRUIT", "UI"), staticModel.fruit_values[level].ToDotSeparated());
             nextFruitLabel.text = level < lastLevel ? string.Format(Language.Get("UI_EVOLUTION_POPUP_NEXT_FRUIT", "UI"), staticModel.fruit_values[nextLevel].ToDotSeparated()) : string.Empty;
             discoverButton.SetPrice(staticModel.discover_prices[Mathf.Min(farmModel.fruitLevelDiscovered + 1, lastLevel)]);
