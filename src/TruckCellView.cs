@@ -175,7 +175,7 @@ namespace zaltanix.idlechoco
                 double[] truckPrice = GetPrices(staticModel)[truckLevel + 1];
                 int currency = 0;
                 price = truckPrice[currency];
-                price += price * farmModel.vehicleCostMultiplier;
+                price += price * GetCostMultiplier();
 
                 string unit;
                 string priceStr = price.ToShortUnit(out unit);
@@ -189,11 +189,16 @@ namespace zaltanix.idlechoco
         }
 
         /// <summary>
-        /// The price table by level: the trucks' here.
+        /// The price table by level and the cost multiplier: the trucks' here.
         /// </summary>
         protected virtual double[][] GetPrices(FarmStaticModel staticModel)
         {
             return staticModel.truck_prices;
+        }
+
+        protected virtual float GetCostMultiplier()
+        {
+            return farmModel.vehicleCostMultiplier;
         }
 
         public virtual void RefreshButton()
