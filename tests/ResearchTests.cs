@@ -1,6 +1,5 @@
 using System.Linq;
 using Play;
-using StoreStandIn;
 using Xunit;
 using zaltanix.idlechoco;
 
@@ -124,16 +123,7 @@ namespace Tests
             Assert.False(game.gameController.IsPremiumResearchPurchased("CHEF_1"));
             Assert.True(row.shopWidget.gameObject.activeSelf);
 
-            AppStore.paysPurchases = true;
-            try
-            {
-                game.Click(path, "OnButtonClick");
-                game.Frames(Program.FRAME);
-            }
-            finally
-            {
-                AppStore.paysPurchases = false;
-            }
+            game.ClickPaid(path, "OnButtonClick", Program.FRAME);
             Assert.Equal(1, row.researchModel.level);
             Assert.True(row.completedLabel.gameObject.activeSelf);
             Assert.False(row.shopWidget.gameObject.activeSelf);
