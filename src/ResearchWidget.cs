@@ -16,8 +16,7 @@ namespace zaltanix.idlechoco
         public TextMeshProUGUI nameLabel;
         public TextMeshProUGUI descriptionLabel;
         public TextMeshProUGUI levelLabel;
-        public BasicButton upgradeButton;
-        public BasicButton disabledUpgradeButton;
+        public PriceButton upgradeButton;
         public TextMeshProUGUI completedLabel;
         public ShopWidget shopWidget;
 
@@ -26,10 +25,8 @@ namespace zaltanix.idlechoco
         [Inject] private FarmSystem _farmSystem;
 
         public ResearchModel researchModel { get; private set; }
-        public double price { get; private set; }
         private FarmModel _farmModel;
         private Action _refreshCallback;
-        private TruckCellView.eButtonState _buttonState;
 
         /// <summary>
         /// Shows the researches in the widgets in order and hides the rest.
@@ -60,10 +57,9 @@ namespace zaltanix.idlechoco
 
             bool completed = farmModel == null ? _gameController.IsPremiumResearchPurchased(staticModel.id) : researchModel.level >= staticModel.max_level;
             completedLabel.gameObject.SetActive(completed);
-            upgradeButton.gameObject.SetActive(false);
-            disabledUpgradeButton.gameObject.SetActive(false);
+            // The upgrade button shows only for a farm's research not completed.
+            upgradeButton.Refresh(PriceButton.eButtonState.LOCKED);
             shopWidget.Hide();
-            _buttonState = completed ? TruckCellView.eButtonState.COMPLETED : TruckCellView.eButtonState.NONE;
             if (completed)
                 return;
 
@@ -76,24 +72,18 @@ namespace zaltanix.idlechoco
             }
 
             // As FarmSystem.UpgradeResearch prices one level.
-            price = ResearchModel.GetPrice(staticModel.prices[farmModel.staticModel.type_index], researchModel.level);
-            price += price * farmModel.researchCostMultiplier;
-            upgradeButton.label.text = price.ToShortUnit(out string unit) + unit;
-            disabledUpgradeButton.label.text = upgradeButton.label.text;
-            Update();
+            double price = ResearchModel.GetPrice(staticModel.prices[farmModel.staticModel.type_index], researchModel.level);
+            upgradeButton.SetPrice(price + price * farmModel.researchCostMultiplier);
+            upgradeButton.Refresh();
         }
 
+        /// <summary>
+        /// The upgrade button follows the money while the popup is open.
+        /// </summary>
         private void Update()
         {
-            if (_farmModel == null || _buttonState == TruckCellView.eButtonState.COMPLETED)
-                return;
-            TruckCellView.eButtonState state = _gameController.model.currentMoney < price
-                ? TruckCellView.eButtonState.DISABLED : TruckCellView.eButtonState.ENABLED;
-            if (state == _buttonState)
-                return;
-            _buttonState = state;
-            upgradeButton.gameObject.SetActive(state == TruckCellView.eButtonState.ENABLED);
-            disabledUpgradeButton.gameObject.SetActive(state == TruckCellView.eButtonState.DISABLED);
+            if (upgradeButton.state != PriceButton.eButtonState.LOCKED)
+                upgradeButton.Refresh();
         }
 
         public void OnUpgradeButtonClick()

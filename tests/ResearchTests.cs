@@ -85,7 +85,7 @@ namespace Tests
             game.Tap("Laboratory0");
             ResearchWidget row = game.Menu<ResearchPopup>().researchWidgets[2];
             Assert.Equal("RIPE_FRUIT", row.researchModel.templateId);
-            Assert.True(row.disabledUpgradeButton.gameObject.activeSelf);
+            Assert.True(row.upgradeButton.disabledButton.gameObject.activeSelf);
             double money = game.model.currentMoney;
 
             game.Click("ResearchPopup/researchWidgets[2]", "OnUpgradeButtonClick");
@@ -94,19 +94,19 @@ namespace Tests
 
             game.model.currentMoney = 1000;
             game.Frames(Program.FRAME);
-            Assert.True(row.upgradeButton.gameObject.activeSelf);
-            Assert.Equal("100", row.upgradeButton.label.text);
+            Assert.True(row.upgradeButton.enabledButton.gameObject.activeSelf);
+            Assert.Equal("100", row.upgradeButton.enabledButton.label.text);
             money = game.model.currentMoney;
             game.Click("ResearchPopup/researchWidgets[2]", "OnUpgradeButtonClick");
             Assert.Equal(money - 100, game.model.currentMoney, 6);
             Assert.Equal("1/10", row.levelLabel.text);
-            Assert.Equal("150", row.upgradeButton.label.text);
+            Assert.Equal("150", row.upgradeButton.enabledButton.label.text);
 
             row.researchModel.level = row.researchModel.staticModel.max_level - 1;
             game.model.currentMoney = 1e9;
             game.Click("ResearchPopup/researchWidgets[2]", "OnUpgradeButtonClick");
             Assert.True(row.completedLabel.gameObject.activeSelf);
-            Assert.False(row.upgradeButton.gameObject.activeSelf);
+            Assert.False(row.upgradeButton.enabledButton.gameObject.activeSelf);
         }
 
         [Fact]
