@@ -25,8 +25,7 @@ namespace zaltanix.idlechoco
 
         private void Refresh()
         {
-            maxPlantsLabel.text = farmModel == null ? string.Empty
-                : string.Format(Language.Get("UI_CROP_POPUP_MAX_PLANTS", "UI"), farmModel.maxPlants.ToDotSeparated());
+            RefreshMaxPlants();
             for (int i = 0; i < cropCells.Length; i++)
             {
                 CropCellView cell = cropCells[i];
@@ -41,6 +40,12 @@ namespace zaltanix.idlechoco
                 cell.SetClickCallback(OnCropCellViewClick);
                 cell.Show();
             }
+        }
+
+        private void RefreshMaxPlants()
+        {
+            maxPlantsLabel.text = farmModel == null ? string.Empty
+                : string.Format(Language.Get("UI_CROP_POPUP_MAX_PLANTS", "UI"), farmModel.maxPlants.ToDotSeparated());
         }
 
         /// <summary>
@@ -60,7 +65,8 @@ namespace zaltanix.idlechoco
         }
 
         /// <summary>
-        /// Buys the crop (-1 becomes 0) or raises its level when the money covers the price.
+        /// Buys the crop (-1 becomes 0) or raises its level when the money covers the price; every cell is
+        /// refreshed, as buying one makes the next one buyable.
         /// </summary>
         public void OnCropCellViewClick(LevelCellView cell)
         {
@@ -83,7 +89,12 @@ namespace zaltanix.idlechoco
                 _mapSystem.RefreshMapCrop(farmModel, cell.dataIndex);
             }
             cell.ShowUpgradeFx();
-            Refresh();
+            // As ShippingDepotPopup after a purchase: a refresh without Show, which would stop a held cell.
+            RefreshMaxPlants();
+            foreach (CropCellView cropCell in cropCells)
+            {
+                cropCell.Refresh();
+            }
         }
     }
 }

@@ -848,6 +848,18 @@ namespace zaltanix.idlechoco
 		}
 
 		/// <summary>
+		/// Rebuilds one research-derived stat on every farm, after a purchase of a premium research.
+		/// </summary>
+		public void RefreshResearches(ResearchStaticModel.eResearchType researchType)
+		{
+			for (int index = 0; index < modelManager.models.Count; ++index)
+			{
+				FarmModel model = modelManager.models[index];
+				RefreshResearch(model, researchType);
+			}
+		}
+
+		/// <summary>
 		/// Rebuilds one research-derived stat from scratch using every farm research of that type
 		/// plus the game-wide premium researches. It is therefore safe to call repeatedly; the
 		/// stored value is a bonus above 1, hence the final subtraction.

@@ -23,6 +23,7 @@ namespace zaltanix.idlechoco
         [Inject] private GameController _gameController;
         [Inject] private GameStaticModel _gameStaticModel;
         [Inject] private FarmSystem _farmSystem;
+        [Inject] private CharacterSystem _characterSystem;
 
         public ResearchModel researchModel { get; private set; }
         private FarmModel _farmModel;
@@ -94,7 +95,10 @@ namespace zaltanix.idlechoco
 
         private void OnShopWidgetPurchase()
         {
+            // As SalePopup after a bought sale: the research's stat on every farm, and the premium staff.
             _gameController.RefreshPremiumResearches();
+            _farmSystem.RefreshResearches(researchModel.type);
+            _characterSystem.RefreshPremiumCharacters(_farmSystem.modelManager.models[0]);
             _refreshCallback();
         }
     }

@@ -255,7 +255,7 @@ namespace zaltanix.idlechoco
         {
           string card_id = this._saleInfoStaticModel.card_ids[index];
           ResearchModel researchByTemplateId = this._gameController.model.GetResearchByTemplateId(card_id);
-          this.RefreshResearches(researchByTemplateId.staticModel.type);
+          this._farmSystem.RefreshResearches(researchByTemplateId.staticModel.type);
         }
       }
       // Premium characters are refreshed on the first farm only.
@@ -313,15 +313,6 @@ namespace zaltanix.idlechoco
       else
         priceText = "$ " + this._inAppStaticModel.pseudoprice.ToDotSeparated();
       this.buyButton.label.text = priceText;
-    }
-
-    private void RefreshResearches(ResearchStaticModel.eResearchType researchType)
-    {
-      for (int index = 0; index < this._farmSystem.modelManager.models.Count; ++index)
-      {
-        FarmModel model = this._farmSystem.modelManager.models[index];
-        this._farmSystem.RefreshResearch(model, researchType);
-      }
     }
   }
 }

@@ -58,6 +58,13 @@ namespace Tests
             Assert.Equal(0, game.model.currentMoney);
             Assert.True(game.gameController.mapController.farms[0].crops[1].cropTransform.gameObject.activeInHierarchy);
             Assert.Equal(4, Farmers(game, farm));
+
+            // A held cell buys level after level while the money lasts (the farm earns a little meanwhile).
+            game.model.currentMoney = 1.5 * (data.crop_prices[2][0] + data.crop_prices[3][0]);
+            game.Click("CropPopup/cropCells[0]", "OnButtonPointerDown");
+            game.Frames(1f);
+            game.Click("CropPopup/cropCells[0]", "OnButtonPointerUp");
+            Assert.Equal(3, farm.GetCropLevel(0));
         }
 
         [Fact]

@@ -123,10 +123,16 @@ namespace Tests
             Assert.False(game.gameController.IsPremiumResearchPurchased("CHEF_1"));
             Assert.True(row.shopWidget.gameObject.activeSelf);
 
+            FarmModel farm = game.Resolve<FarmSystem>().GetModel(0);
+            Assert.Empty(farm.chefs);
             game.ClickPaid(path, "OnButtonClick", Program.FRAME);
             Assert.Equal(1, row.researchModel.level);
             Assert.True(row.completedLabel.gameObject.activeSelf);
             Assert.False(row.shopWidget.gameObject.activeSelf);
+
+            // At once: CHEF_1's FRUITS_MULT and its chef on the first farm.
+            Assert.Equal(0.5, farm.fruitsMultiplier, 4);
+            Assert.Single(farm.chefs);
         }
     }
 }

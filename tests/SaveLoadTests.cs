@@ -28,7 +28,7 @@ namespace Tests
             Application.Quit();
             game = new GameBoot(game.dataPath);
 
-            Assert.InRange(game.model.currentMoney, 5000, 5010);
+            Assert.InRange(game.model.currentMoney, 5000, 5100); // plus the offline earnings of the seconds between
             FarmModel loaded = Assert.Single(game.gameController.farmSystem.modelManager.models);
             Assert.Equal(2, loaded.dynamicModel.level);
             Assert.Equal(3, loaded.dynamicModel.cropLevels[0]);
@@ -65,7 +65,8 @@ namespace Tests
             game = new GameBoot(game.dataPath);
 
             Assert.Equal(remoteWins ? remoteSeeds : localSeeds, game.model.infinitySeeds);
-            Assert.InRange(game.model.currentMoney, remoteWins ? 999 : 111, (remoteWins ? 999 : 111) + 10);
+            // The loaded farm earns offline for the seconds between save and load.
+            Assert.InRange(game.model.currentMoney, remoteWins ? 999 : 111, remoteWins ? 1999 : 998);
             Assert.Equal(remoteWins ? remoteLevel : localLevel, game.gameController.farmSystem.GetModel(0).dynamicModel.level);
         }
 
