@@ -209,9 +209,9 @@ namespace zaltanix.idlechoco
 
 		public void RefreshPremiumCharacters(FarmModel farmModel)
 		{
-			// Refills every free spot list on farm 0 before respawning, since the removed bakers
+			// Refills every free spot list on this farm before respawning, since the removed bakers
 			// and chefs do not return their spots themselves.
-			ResetGameFarmModel (0);
+			ResetGameFarmModel (farmModel);
 
 			if (_gameController.IsPremiumResearchPurchased("SCIENTIFIC") && farmModel.premiumScientist == null)
 			{

@@ -326,13 +326,13 @@ namespace zaltanix.idlechoco
 			GameModel model = _gameController.model;
 			// Seeds follow a power law of lifetime money. TransformSeedToMoney is the exact
 			// inverse, so any change to one formula must also go in the other.
-			return (model.infinitySeedEarnedMultiplier + 1e7f) * Math.Pow(money / _gameConfig.prestige_earned_divider, _gameConfig.prestige_earned_exponent);
+			return (model.infinitySeedEarnedMultiplier + 1f) * Math.Pow(money / _gameConfig.prestige_earned_divider, _gameConfig.prestige_earned_exponent);
 		}
 
 		public double TransformSeedToMoney(double seeds)
 		{
 			GameModel model = _gameController.model;
-			return Math.Pow(seeds / (model.infinitySeedEarnedMultiplier + 1e7f), 1 / _gameConfig.prestige_earned_exponent) * _gameConfig.prestige_earned_divider;
+			return Math.Pow(seeds / (model.infinitySeedEarnedMultiplier + 1f), 1 / _gameConfig.prestige_earned_exponent) * _gameConfig.prestige_earned_divider;
 		}
 
 		public bool UpgradeResearch(FarmModel farmModel, ResearchModel researchModel, int levelsEarned = 1)

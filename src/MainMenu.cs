@@ -69,6 +69,7 @@ namespace zaltanix.idlechoco
 		// Fx
 		private PooledParticle itsBurningParticles;
 		private bool _lockGems;
+		private System.IDisposable _gemsSubscription;
 		private bool _lockMoney;
 		private QuestGroup _challengesGroup;
 		
@@ -278,7 +279,7 @@ namespace zaltanix.idlechoco
 
 			// Gem changes are written straight to the label unless LockGems is active. UnlockGems
 			// then reads the current amount again, so updates missed while locked are picked up.
-			_userController.SubscribeLocal("gems", gems =>
+			_gemsSubscription = _userController.SubscribeLocal("gems", gems =>
 			{
 				if (!_lockGems)
 				{
@@ -337,10 +338,11 @@ namespace zaltanix.idlechoco
 
 		public void OnOutAnimationStart()
 		{
-			// This unsubscribe must mirror the subscribe in OnInAnimationStart, or each reopening
+			// These unsubscribes must mirror the subscribes in OnInAnimationStart, or each reopening
 			// adds another handler. The locks are cleared so the next open starts with live
 			// labels.
 			_messageBus.UnSubscribeFromGlobalBus<RefreshKitchenEvent>(RefreshCookingController);
+			_userController.UnSubscribeLocal(_gemsSubscription);
 			_challengesGroup = null;
 			_lockMoney = false;
 			_lockGems = false;
@@ -374,10 +376,10 @@ namespace zaltanix.idlechoco
 					
 					// A sale is live from start_time inclusive up to end_time exclusive, in server
 					// time.
-					if (currentTimestamp >= saleDynamicModel.start_time && currentTimestamp < saleDynamicModel.end_time)
+					if (currentTimestamp >= saleDynamicModel.start_time && currentTimestamp < saleDynamicModel.end_time && visibleSalesAmount < saleButtonWidgets.Length)
 					{
-						// Active sales are packed into the first widgets in order. If more sales
-						// are active than there are widgets, this index goes past the array.
+						// Active sales are packed into the first widgets in order; sales beyond the
+						// last widget get no button.
 						SaleButtonWidget saleButtonWidget = saleButtonWidgets[visibleSalesAmount];
 						saleButtonWidget.SetSaleDynamicModel(saleDynamicModel);
 						saleButtonWidget.Show();
@@ -452,9 +454,8 @@ namespace zaltanix.idlechoco
 			if (isQuestCompleted)
 			{
 				QuestSign.SetQuestAsCompleted();
-				// The info popup shows only when the mode changes. This method never sets
-				// _questMode, so outside the tutorial it can show again on every call.
-				if (_questMode != eQuestMode.COMPLETED && !_userModel.isTutorialRunning)
+				// The info popup shows only when the mode changes, outside the tutorial.
+				if (ShowQuestButtonAsCompleted() && !_userModel.isTutorialRunning)
 				{
 					questInfoWidget.ShowInfo( Language.Get("UI_MAIN_MENU_QUEST_DIALOG_COMPLETED", "UI"), _questCompletedIcon);
 				}
@@ -462,7 +463,7 @@ namespace zaltanix.idlechoco
 			else
 			{
 				QuestSign.SetQuestAsPending();
-				if (_questMode != eQuestMode.IN_PROGRESS && !_userModel.isTutorialRunning)
+				if (ShowQuestButtonAsInProgress() && !_userModel.isTutorialRunning)
 				{
 					questInfoWidget.ShowInfo( Language.Get("UI_MAIN_MENU_QUEST_DIALOG_IN_PROGRESS", "UI"), _questProgressIcon);
 				}

@@ -66,9 +66,6 @@ namespace zaltanix.idlechoco
                 case ResearchStaticModel.eResearchType.MAX_VIDEO_POWER_UP:
                 case ResearchStaticModel.eResearchType.SILO_DURATION_INCR:
                     return staticModel.bonus_per_level;
-                // FarmSystem adds this bonus to a base of 1e7, so 1e6 reads as 10%.
-                case ResearchStaticModel.eResearchType.INFINITY_SEED_EARNED_MULT:
-                    return Math.Round(staticModel.bonus_per_level / 1e7 * 100);
                 default:
                     return Math.Round(Math.Abs(staticModel.bonus_per_level) * 100, 1);
             }

@@ -126,7 +126,7 @@ namespace zaltanix.idlechoco
 			// matching type and either a matching farm index or the -1 wildcard.
 			bool retVal = (filterType == SelectController.eType.NONE) ||
 			              ((filterType != SelectController.eType.INVALID) &&
-			              (selectController.type == filterType) && 
+			              (selectController != null) && (selectController.type == filterType) && 
 			              (selectController.farmTypeIndex == filterFarmTypeIndex || filterFarmTypeIndex == ALL_VALID_FARM_TYPE_INDEX));
 			return retVal;
 		}
@@ -170,7 +170,7 @@ namespace zaltanix.idlechoco
 				if (_selectedControllers.ContainsKey (fingerIndex))
 				{
 					SelectController selectController = _selectedControllers [fingerIndex];
-					if (selectController == newSelectController)
+					if (selectController == newSelectController && newSelectController != null)
 					{
 						_selectedControllersTimeLeft [fingerIndex] -= Time.deltaTime;
 						// The loop catches up when a long frame spans several intervals, firing

@@ -86,8 +86,9 @@ namespace zaltanix.idlechoco
             }
 
             // Also moves on when the stored index is past a shortened sales list or the current
-            // sale already exists; this can loop forever if every sale in the tier already exists.
-            while (isFirstTime || (lastSaleIndex >= salesTierModel.sales.Length || _gameDynamicModel.GetSale(salesTierModel.sales[lastSaleIndex]) != null))
+            // sale already exists, at most once round the tier when every sale in it already exists.
+            int salesTried = 0;
+            while ((isFirstTime || (lastSaleIndex >= salesTierModel.sales.Length || _gameDynamicModel.GetSale(salesTierModel.sales[lastSaleIndex]) != null)) && salesTried++ <= salesTierModel.sales.Length)
             {
                 SetNewSale(salesTierModel, currentServerTime);
                 lastSaleIndex = TaskCreateLocalSale.lastSaleIndex;
@@ -96,8 +97,8 @@ namespace zaltanix.idlechoco
             }
 
             string saleId = salesTierModel.sales[lastSaleIndex];
-            // After the loop this test is only true on the path that exits the loop, so normally a
-            // new sale is created below.
+            // After the loop this test is only true when every sale in the tier already exists, so
+            // normally a new sale is created below.
             if (_gameDynamicModel.GetSale(saleId) != null)
             {
                 Complete();
@@ -121,8 +122,9 @@ namespace zaltanix.idlechoco
             DateTime lastSaleEndDateObj2 = saleDynamicModel.start_time.ToDate().AddDays(1);
             saleDynamicModel.end_time = lastSaleEndDateObj2.ToTimestamp();
 
-            // Dictionary Add throws on a duplicate id, so this relies on the GetSale check above.
-            _gameDynamicModel.sales.Add(saleDynamicModel.id, saleDynamicModel);
+            // The GetSale check above keeps a real id new; a "-" placeholder from an earlier run is
+            // replaced.
+            _gameDynamicModel.sales[saleDynamicModel.id] = saleDynamicModel;
 
             Sale sale = new Sale();
             sale.AssociateWith(saleDynamicModel);

@@ -65,7 +65,8 @@ namespace zaltanix.idlechoco
 
             if (_userModel.isTutorialRunning == true)
             {
-                // This path ends without calling Complete, so the task stays unfinished.
+                // The popup is cancelled, but the task still completes so the startup goes on.
+                Complete();
                 yield break;
             }
 

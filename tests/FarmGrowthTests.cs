@@ -88,6 +88,12 @@ namespace Tests
             Assert.Equal(farm.staticModel.max_plants[0], farm.maxPlants);
             Assert.NotNull(farm.mayor);
             Assert.Equal(2, Farmers(game, farm));
+            // The premium staff refresh frees this farm's own spots before it takes them again.
+            for (int i = 0; i < 3; i++)
+            {
+                game.Resolve<CharacterSystem>().RefreshPremiumCharacters(farm);
+            }
+            Assert.Equal(2, Farmers(game, farm));
             Assert.Same(farm, game.Menu<MainMenu>().plantBarWidgets[1].farmModel);
             Assert.False(game.Menu<BuyFarmPopup>().isVisible);
         }

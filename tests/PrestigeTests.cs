@@ -71,13 +71,17 @@ namespace Tests
             Assert.True(popup.isVisible);
             Assert.Equal(0, game.model.prestigeDoneCount);
 
-            // 1e7 seeds per square root of the money over 1e21 (the data's divider).
+            // One seed per square root of the money over 1e7 (the data's divider), times one plus
+            // the seed research's multiplier.
             game.model.totalMoneyEarned = 1.6e8;
+            game.gameController.gameDynamicModel.premiumResearches["SEED_HARVEST"] = new ResearchDynamicModel { templateId = "SEED_HARVEST", level = 5 };
+            game.gameController.RefreshPremiumResearches();
+            game.gameController.farmSystem.RefreshResearches(ResearchStaticModel.eResearchType.INFINITY_SEED_EARNED_MULT);
             game.Frames(Program.FRAME);
-            Assert.Equal("+4", popup.seedsEarnedLabel.text);
+            Assert.Equal("+6", popup.seedsEarnedLabel.text);
             game.Click("PrestigePopup", "OnPrestigeButtonClick");
             Assert.False(popup.isVisible);
-            Assert.Equal(4, game.model.infinitySeeds);
+            Assert.Equal(6, game.model.infinitySeeds);
             Assert.Equal(1, game.model.prestigeDoneCount);
         }
 

@@ -37,8 +37,9 @@ namespace Tests
             Assert.True(sign.completedSign.activeSelf && !sign.pendingSign.activeSelf);
             Assert.True(mainMenu.questInfoWidget.gameObject.activeSelf);
 
-            // The widget shows once, on the crossing; progress never falls back.
+            // The widget shows once, on the crossing, not again on a refresh; progress never falls back.
             mainMenu.questInfoWidget.HideNow();
+            mainMenu.RefreshQuestButton();
             game.Tap("Belt0");
             farm.plants = 0;
             game.Frames(1f);
