@@ -7,7 +7,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 7: tapping and holding the conveyor belt.
+    /// Tapping and holding the conveyor belt.
     /// </summary>
     public class BeltTapTests
     {

@@ -6,7 +6,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 27: boosters used from the inventory popup.
+    /// Boosters used from the inventory popup.
     /// </summary>
     public class BoosterInventoryTests
     {

@@ -6,7 +6,7 @@ using zaltanix.ui;
 namespace Tests
 {
     /// <summary>
-    /// Issue 8: a tap on a building opens its screen.
+    /// A tap on a building opens its screen.
     /// </summary>
     public class BuildingTapTests
     {

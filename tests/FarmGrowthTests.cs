@@ -5,7 +5,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 26: evolution, crops and a new farm through their popups.
+    /// Evolution, crops and a new farm through their popups.
     /// </summary>
     public class FarmGrowthTests
     {

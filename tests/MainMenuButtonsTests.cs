@@ -10,7 +10,7 @@ using zaltanix.ui;
 namespace Tests
 {
     /// <summary>
-    /// Issue 9: the main menu's buttons, clicked through the host.
+    /// The main menu's buttons, clicked through the host.
     /// </summary>
     public class MainMenuButtonsTests
     {

@@ -10,7 +10,7 @@ using zaltanix.kernel;
 namespace Tests
 {
     /// <summary>
-    /// Issue 18: offline earnings and welcome back.
+    /// Offline earnings and welcome back.
     /// </summary>
     public class OfflineEarningsTests
     {

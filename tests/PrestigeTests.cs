@@ -7,7 +7,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 17: prestige, evolution and the arcane sequence, called on the started game.
+    /// Prestige, evolution and the arcane sequence, called on the started game.
     /// </summary>
     public class PrestigeTests
     {

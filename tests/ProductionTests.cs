@@ -9,7 +9,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 6: idle production, the main screen's live values and the video power-up.
+    /// Idle production, the main screen's live values and the video power-up.
     /// </summary>
     public class ProductionTests
     {

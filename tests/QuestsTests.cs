@@ -11,7 +11,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 16: quests, challenges and achievements.
+    /// Quests, challenges and achievements.
     /// </summary>
     public class QuestsTests
     {

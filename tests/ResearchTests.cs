@@ -6,7 +6,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 10: FarmSystem.UpgradeResearch on the started game; issue 25: the research popups.
+    /// FarmSystem.UpgradeResearch on the started game, and the research popups.
     /// </summary>
     public class ResearchTests
     {

@@ -9,7 +9,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 19: save and load.
+    /// Save and load.
     /// </summary>
     public class SaveLoadTests
     {

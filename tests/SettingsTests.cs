@@ -9,7 +9,7 @@ using zaltanix.ui;
 namespace Tests
 {
     /// <summary>
-    /// Issue 15: settings, account link, restart and the stats popup.
+    /// Settings, account link, restart and the stats popup.
     /// </summary>
     public class SettingsTests
     {

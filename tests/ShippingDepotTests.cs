@@ -4,7 +4,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 12: the shipping depot popup, opened from the depot on the map.
+    /// The shipping depot popup, opened from the depot on the map.
     /// </summary>
     public class ShippingDepotTests
     {

@@ -8,7 +8,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 13: buying a shop product through the host's clicks and the app store stand-in.
+    /// Buying a shop product through the host's clicks and the app store stand-in.
     /// </summary>
     public class ShopTests
     {

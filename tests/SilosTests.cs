@@ -4,7 +4,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 11: the silos popup, opened from the silo on the map.
+    /// The silos popup, opened from the silo on the map.
     /// </summary>
     public class SilosTests
     {

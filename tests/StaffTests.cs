@@ -5,7 +5,7 @@ using zaltanix.idlechoco;
 namespace Tests
 {
     /// <summary>
-    /// Issue 22: the farm staff on the map.
+    /// The farm staff on the map.
     /// </summary>
     public class StaffTests
     {

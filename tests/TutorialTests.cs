@@ -7,7 +7,7 @@ using zaltanix.tutorial;
 namespace Tests
 {
     /// <summary>
-    /// Issue 21: tutorials and their actions.
+    /// Tutorials and their actions.
     /// </summary>
     public class TutorialTests
     {
