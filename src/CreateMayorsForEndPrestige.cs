@@ -21,7 +21,6 @@ namespace zaltanix.idlechoco
             // Assumes at least one farm model; an empty list throws here.
             FarmModel farmModel = ctrl.farmSystem.modelManager.models[0];
             CharacterController mayor = GameObjectPool.instance.getObject("Mayor", true).GetComponent<CharacterController>();
-            int charac_index = farmModel.staticModel.type_index;
             mayor.Enable();
             mayor.farmModel = farmModel;
             // The mayor's target is its own parent anchor, so it stays where it is placed.

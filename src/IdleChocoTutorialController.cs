@@ -29,22 +29,21 @@ namespace zaltanix.idlechoco
         public override int GetProgress()
         {
             GameModel gameModel = gameController.model;
-            var progressLevel = gameModel.GetTutorialProgress(progressId);
-            return progressLevel;
+            return gameModel.GetTutorialProgress(progressId);
         }
 
         /// <summary>
-        /// 100000 marks a finished tutorial: once stored, the progress never changes again.
+        /// FINISHED_PROGRESS marks a finished tutorial: once stored, the progress never changes again.
         /// </summary>
         public override bool SetProgress(int progressLevel)
         {
             GameModel gameModel = gameController.model;
             var previousProgressLevel = gameModel.GetTutorialProgress(progressId);
-            if (previousProgressLevel != 100000)
+            if (previousProgressLevel != FINISHED_PROGRESS)
             {
-                // Progress only moves forward, except that 100000 can always be set; with 5
+                // Progress only moves forward, except that FINISHED_PROGRESS can always be set; with 5
                 // stored, setting 3 is refused and returns false.
-                if (previousProgressLevel < progressLevel || progressLevel == 100000)
+                if (previousProgressLevel < progressLevel || progressLevel == FINISHED_PROGRESS)
                 {
                     gameModel.SetTutorialProgress(progressId, progressLevel);
                     return true;

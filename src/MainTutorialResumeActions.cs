@@ -7,7 +7,7 @@ namespace zaltanix.idlechoco
 {
     /// <summary>
     /// Resumes the tutorial when saved progress is at most maxProgressLevel and the tutorial is not
-    /// finished (100000).
+    /// finished (FINISHED_PROGRESS).
     /// </summary>
     [ActionCategory("MainTutorialResume")]
     public class ProgressResumeStep : ResumableTutorialStep
@@ -18,7 +18,7 @@ namespace zaltanix.idlechoco
         {
             var ctrl = Owner.GetComponent<TutorialController>();
             var progress = ctrl.GetProgress();
-            if (progress <= maxProgressLevel.Value && progress != 100000)
+            if (progress <= maxProgressLevel.Value && progress != TutorialController.FINISHED_PROGRESS)
             {
                 return true;
             }

@@ -24,7 +24,6 @@ namespace zaltanix.idlechoco
 
         protected override void DoStart()
         {
-            Scene scene = SceneManager.GetSceneByBuildIndex(SCENE_BUILD_INDEX);
             StartCoroutine(WaitAndSetActiveScene());
         }
 
