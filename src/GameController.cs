@@ -266,25 +266,25 @@ namespace zaltanix.idlechoco
                     continue;
                 }
 
-                bool allQuestsCompleted = true;
+                bool allFarmLevelsMatch = true;
                 // local_goal_values holds pairs, and the even entries are the exact level needed
                 // by farm j/2. Example: [3, x, 1, y] needs farm 0 at level 3 and farm 1 at level
                 // 1. A missing farm or any other level rejects the challenge, because the match is
                 // exact and not at least.
                 for (int j = 0; j < staticModel.local_goal_values.Length; j += 2)
                 {
-                    int tutorialStepIndex = j / 2;
+                    int farmId = j / 2;
                     int level = (int) staticModel.local_goal_values[j];
 
-                    FarmModel farmModel = _farmSystem.GetModel(tutorialStepIndex);
+                    FarmModel farmModel = _farmSystem.GetModel(farmId);
                     if (farmModel == null || farmModel.dynamicModel.level != level)
                     {
-                        allQuestsCompleted = false;
+                        allFarmLevelsMatch = false;
                         break;
                     }
                 }
 
-                if (allQuestsCompleted)
+                if (allFarmLevelsMatch)
                 {
                     model.currentChallenge = quest;
                     LocalQuestModel localModel = new LocalQuestModel();
@@ -386,39 +386,36 @@ namespace zaltanix.idlechoco
         /// Registers one saved farm, by its type index, with the farm system: a farm of the loaded
         /// save, or a new one bought.
         /// </summary>
-        public void AddSaveFarm(int i, SaveFarmModel saveFarm)
+        public void AddSaveFarm(int farmTypeIndex, SaveFarmModel saveFarm)
         {
             FarmDynamicModel farmDynamicModel = new FarmDynamicModel();
-            farmDynamicModel.id = i;
+            farmDynamicModel.id = farmTypeIndex;
             farmDynamicModel.level = saveFarm.level;
             farmDynamicModel.plants = saveFarm.plants;
             farmDynamicModel.extractorLevel = saveFarm.extractorLevel;
             for (int j = 0; j < saveFarm.cropLevels.Length; j++)
             {
-                int cropLevel = saveFarm.cropLevels[j];
-                farmDynamicModel.cropLevels.Add(cropLevel);
+                farmDynamicModel.cropLevels.Add(saveFarm.cropLevels[j]);
             }
             for (int j = 0; j < saveFarm.vehicleLevels.Length; j++)
             {
-                int vehicleLevel = saveFarm.vehicleLevels[j];
-                farmDynamicModel.vehicleLevels.Add(vehicleLevel);
+                farmDynamicModel.vehicleLevels.Add(saveFarm.vehicleLevels[j]);
             }
 
             for (int j = 0; j < saveFarm.truckLevels.Length; j++)
             {
-                int truckLevel = saveFarm.truckLevels[j];
-                farmDynamicModel.truckLevels.Add(truckLevel);
+                farmDynamicModel.truckLevels.Add(saveFarm.truckLevels[j]);
             }
 
-            FarmStaticModel staticModel = gameStaticModel.GetFarmByTypeIndex(i);
+            FarmStaticModel staticModel = gameStaticModel.GetFarmByTypeIndex(farmTypeIndex);
             farmDynamicModel.templateId = staticModel.id;
             FarmModel farm = new FarmModel(farmDynamicModel, staticModel);
             farm.fruitLevelDiscovered = saveFarm.fruitLevelDiscovered;
-            // One plant mode of -2 is added per crop level so the two lists stay the same
-            // length.
+            // One plant mode of -CROP_PLANT_MODE_DELTA is added per crop level so the two lists
+            // stay the same length.
             for (int j = 0; j < saveFarm.cropLevels.Length; j++)
             {
-                farm.cropPlantModes.Add(-2);
+                farm.cropPlantModes.Add(-FarmSystem.CROP_PLANT_MODE_DELTA);
             }
 
             // Research levels come from the save by id. Researches missing from the save, or a
@@ -478,7 +475,6 @@ namespace zaltanix.idlechoco
         /// </summary>
         public void AddVideoPowerUp()
         {
-            GameConfigStaticModel gameConfig = gameStaticModel.GetGameConfig();
             int currentTimestamp = _serverTimeController.GetServerTimestamp();
             if (model.finishVideoPowerUpTimestamp < currentTimestamp)
             {
@@ -546,7 +542,7 @@ namespace zaltanix.idlechoco
         /// </summary>
         private IEnumerator DoShowEvolutionLoading(FarmModel farmModel)
         {
-            var shouldUnmuteMusic = !musicSystem.IsMute(AudioSystem.ECategory.UI);
+            var shouldUnmuteUiSound = !musicSystem.IsMute(AudioSystem.ECategory.UI);
             musicSystem.Mute(AudioSystem.ECategory.UI);
             
             isEnabled = false;
@@ -604,7 +600,7 @@ namespace zaltanix.idlechoco
             
             evolutionLoadingScreen.Hide();
             
-            if (shouldUnmuteMusic)
+            if (shouldUnmuteUiSound)
             {
                 musicSystem.Unmute(AudioSystem.ECategory.UI);
             }
@@ -711,7 +707,7 @@ namespace zaltanix.idlechoco
         /// </summary>
         private IEnumerator DoShowPrestigeLoading(double infinitySeedsEarned, double oldInfinitySeeds, bool isNewFarm)
         {
-            var shouldUnmuteMusic = !musicSystem.IsMute(AudioSystem.ECategory.UI);
+            var shouldUnmuteUiSound = !musicSystem.IsMute(AudioSystem.ECategory.UI);
             musicSystem.Mute(AudioSystem.ECategory.UI);
             
             musicSystem.PlayUISound("ui_prestige_animation");
@@ -783,7 +779,7 @@ namespace zaltanix.idlechoco
             _inputModule.clickableObject = null;
             prestigeLoadingScreen.Hide();
             
-            if (shouldUnmuteMusic)
+            if (shouldUnmuteUiSound)
             {
                 musicSystem.Unmute(AudioSystem.ECategory.UI);
             }
@@ -810,7 +806,7 @@ namespace zaltanix.idlechoco
         /// </summary>
         private IEnumerator DoShowArcaneLoading(double arcaneSeedsEarned, double oldArcaneSeeds)
         {
-            var shouldUnmuteMusic = !musicSystem.IsMute(AudioSystem.ECategory.UI);
+            var shouldUnmuteUiSound = !musicSystem.IsMute(AudioSystem.ECategory.UI);
             musicSystem.Mute(AudioSystem.ECategory.UI);
             
             musicSystem.PlayUISound("ui_arcane_animation");
@@ -868,7 +864,7 @@ namespace zaltanix.idlechoco
             _inputModule.clickableObject = null;
             arcaneLoadingScreen.Hide();
             
-            if (shouldUnmuteMusic)
+            if (shouldUnmuteUiSound)
             {
                 musicSystem.Unmute(AudioSystem.ECategory.UI);
             }
@@ -880,10 +876,10 @@ namespace zaltanix.idlechoco
         /// </summary>
         public void ShowTutorialArrow(Vector3 position)
         {
-            var fxObject = GameObjectPool.instance.getObject("ob_flecha");
-            var fxObjectTransform = fxObject.transform;
-            fxObjectTransform.position = position;
-            _tutorialArrows.Add(fxObjectTransform);
+            var arrowObject = GameObjectPool.instance.getObject("ob_flecha");
+            var arrowTransform = arrowObject.transform;
+            arrowTransform.position = position;
+            _tutorialArrows.Add(arrowTransform);
         }
 
         public void HideTutorialArrows()
@@ -905,14 +901,14 @@ namespace zaltanix.idlechoco
         public void SetQuestProgress(LocalQuestModel.eType questType, double newValue)
         {
             LocalQuestModel localQuestModel = model.currentLocalQuest;
-            Quest currentChallenge = model.currentQuest;
+            Quest currentQuest = model.currentQuest;
 
-            if (localQuestModel == null || localQuestModel.type != questType || currentChallenge == null)
+            if (localQuestModel == null || localQuestModel.type != questType || currentQuest == null)
             {
                 return;
             }
             
-            double targetValue = currentChallenge.Template.local_goal_values[0];
+            double targetValue = currentQuest.Template.local_goal_values[0];
             if (newValue <= localQuestModel.progressValue)
             {
                 return;
@@ -936,9 +932,9 @@ namespace zaltanix.idlechoco
         public void IncreaseQuestProgress(LocalQuestModel.eType questType, double addedValue = 1)
         {
             LocalQuestModel localQuestModel = model.currentLocalQuest;
-            Quest currentChallenge = model.currentQuest;
+            Quest currentQuest = model.currentQuest;
 
-            if (localQuestModel == null || localQuestModel.type != questType || currentChallenge == null)
+            if (localQuestModel == null || localQuestModel.type != questType || currentQuest == null)
             {
                 return;
             }
@@ -946,7 +942,7 @@ namespace zaltanix.idlechoco
             double previousValue = localQuestModel.progressValue;
             localQuestModel.progressValue += addedValue;
 
-            double targetValue = currentChallenge.Template.local_goal_values[0];
+            double targetValue = currentQuest.Template.local_goal_values[0];
             if (localQuestModel.progressValue >= targetValue && previousValue < targetValue)
             {
                 _mainMenu.RefreshQuestButton();
@@ -1159,20 +1155,18 @@ namespace zaltanix.idlechoco
                 case LocalQuestModel.eType.BIRD_CATCH_1:
                     break;
                 case LocalQuestModel.eType.FARM_TIER:
-                    // Note the argument order. The local named "completed" is passed as the
-                    // callee's "already achieved" parameter, and the other way round.
-                    Dictionary<int, bool> areResearchTiersCompleted = new Dictionary<int, bool>();
+                    Dictionary<int, bool> areResearchTiersAlreadyAchieved = new Dictionary<int, bool>();
                     int researchTierCount = gameStaticModel.researchTiers.Count;
                     for (int i = 1; i <= researchTierCount; i++)
                     {
-                        areResearchTiersCompleted[i] = false;
+                        areResearchTiersAlreadyAchieved[i] = false;
                     }
 
-                    Dictionary<int, bool> areResearchTiersAlreadyAchieved = new Dictionary<int, bool>();
+                    Dictionary<int, bool> areResearchTiersCompleted = new Dictionary<int, bool>();
                     for (int i = 0; i < _farmSystem.modelManager.models.Count; i++)
                     {
                         FarmModel farmModel = _farmSystem.modelManager.models[i];
-                        UnlockFarmTierAchievement(farmModel, areResearchTiersAlreadyAchieved, areResearchTiersCompleted);
+                        UnlockFarmTierAchievement(farmModel, areResearchTiersCompleted, areResearchTiersAlreadyAchieved);
                     }
                     break;
                 
@@ -1359,8 +1353,6 @@ namespace zaltanix.idlechoco
                 areResearchTiersCompleted[i] = true;
             }
 
-            int totalLevels = 0;
-            int totalMaxLevels = 0;
             for (int i = 0; i < farmModel.researches.Count; i++)
             {
                 ResearchModel researchModel = farmModel.researches[i];
@@ -1472,7 +1464,7 @@ namespace zaltanix.idlechoco
                 return false;
             }
             
-            Debug.Log("REMOVE MORE OR EQUALLY RECENT");
+            Debug.Log("REMOTE MORE OR EQUALLY RECENT");
             return true;
         }
 
