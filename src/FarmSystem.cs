@@ -269,17 +269,17 @@ namespace zaltanix.idlechoco
 			// tapping for resistance_regen_wait seconds (see UpdateFarm).
 			farmModel.lastClickTimeLeft = farmModel.staticModel.resistance_regen_wait;
 			int timestamp = _serverTimeController.GetServerTimestamp();
-			int ultraCatDuration = _gameController.model.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.ULTRA_CAT);
+			int ultraCatEndTimestamp = _gameController.model.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.ULTRA_CAT);
 			// With no resistance left, a tap does nothing unless the ULTRA_CAT booster is still
 			// running. While ULTRA_CAT runs, taps do not use resistance.
-			if (farmModel.resistance < 1.0f && ultraCatDuration < timestamp)
+			if (farmModel.resistance < 1.0f && ultraCatEndTimestamp < timestamp)
 			{
 				return false;
 			}
 
 			double oldPlants = farmModel.plants;
 			farmModel.plants = Math.Min(farmModel.plants + numPlants, farmModel.maxPlants);
-			if (ultraCatDuration < timestamp)
+			if (ultraCatEndTimestamp < timestamp)
 			{
 				--farmModel.resistance;
 			}
@@ -387,7 +387,7 @@ namespace zaltanix.idlechoco
 							++farmModel.dynamicModel.extractorLevel;
 						}
 
-						_mapSystem.RefresMapExtractor(farmModel);
+						_mapSystem.RefreshMapExtractor(farmModel);
 					}
 				}
 			}
@@ -516,16 +516,16 @@ namespace zaltanix.idlechoco
 
 			// Review prompts appear at rising lifetime-money steps, one per step. The index check
 			// comes before the array read so it stays in range once every step is used.
-			bool ratePopup = !_userModel.isTutorialRunning && 
+			bool showRatePopup = !_userModel.isTutorialRunning && 
 				!GetAppReviewShown(CurrentAppReviewShownIndex) &&
 				CurrentAppReviewShownIndex < _gameConfig.app_review_total_money.Length && 
 				model.totalMoneyEarned >= _gameConfig.app_review_total_money[CurrentAppReviewShownIndex];
-			if (ratePopup)
+			if (showRatePopup)
 			{
 				RatePopup popup = _menuProvider.GetMenuNow<RatePopup>("RatePopup");
 				string unit;
-				string formated = ExtensionsUtil.ToLongNoDecimalsUnit(_gameConfig.app_review_total_money[CurrentAppReviewShownIndex], out unit);
-				string textDesc = string.Format(global::Language.Get("UI_RATE_DESC", "UI"), formated + " " + unit);
+				string formattedMoney = ExtensionsUtil.ToLongNoDecimalsUnit(_gameConfig.app_review_total_money[CurrentAppReviewShownIndex], out unit);
+				string textDesc = string.Format(global::Language.Get("UI_RATE_DESC", "UI"), formattedMoney + " " + unit);
 				popup.SetDescriptionText(textDesc);
 				// Accepting marks every step as shown, so the prompt does not return. Declining
 				// only moves on to the next step.
@@ -583,22 +583,22 @@ namespace zaltanix.idlechoco
 
 			List<int> timestampPoints = new List<int>();
 			GameModel model = _gameController.model;
-			int boltDuration = model.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_2);
-			if (boltDuration > startTimestamp && boltDuration < endTimestamp)
+			int boltEndTimestamp = model.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_2);
+			if (boltEndTimestamp > startTimestamp && boltEndTimestamp < endTimestamp)
 			{
-				timestampPoints.Add(boltDuration);
+				timestampPoints.Add(boltEndTimestamp);
 			}
 
-			boltDuration = model.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_4);
-			if (boltDuration > startTimestamp && boltDuration < endTimestamp)
+			boltEndTimestamp = model.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_4);
+			if (boltEndTimestamp > startTimestamp && boltEndTimestamp < endTimestamp)
 			{
-				timestampPoints.Add(boltDuration);
+				timestampPoints.Add(boltEndTimestamp);
 			}
 
-			boltDuration = model.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_50);
-			if (boltDuration > startTimestamp && boltDuration < endTimestamp)
+			boltEndTimestamp = model.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_50);
+			if (boltEndTimestamp > startTimestamp && boltEndTimestamp < endTimestamp)
 			{
-				timestampPoints.Add(boltDuration);
+				timestampPoints.Add(boltEndTimestamp);
 			}
 
 			if (model.finishVideoPowerUpTimestamp > startTimestamp && model.finishVideoPowerUpTimestamp < endTimestamp)
@@ -692,7 +692,7 @@ namespace zaltanix.idlechoco
 
 			if (seconds > 0)
 			{
-				totalCalculatedPlants += (double)reachableMaximumPlants * seconds;
+				totalCalculatedPlants += reachableMaximumPlants * seconds;
 			}
 
 			GameModel model = _gameController.model;
@@ -716,19 +716,19 @@ namespace zaltanix.idlechoco
 		{
 			GameModel gameModel = _gameController.model;
 			double floorPlants = Math.Floor(farmModel.plants);
-			double fruitsIncrease = (floorPlants + floorPlants * farmModel.fruitsMultiplier) * farmModel.staticModel.fruits_per_plant;
-			farmModel.dynamicModel.fruitsProduced = fruitsIncrease;
+			double fruitsProduced = (floorPlants + floorPlants * farmModel.fruitsMultiplier) * farmModel.staticModel.fruits_per_plant;
+			farmModel.dynamicModel.fruitsProduced = fruitsProduced;
 			double fruitCapacity = Math.Min(farmModel.vehicleCapacity, farmModel.truckFruitCapacity);
-			double collectableFruits = Math.Min(fruitsIncrease, fruitCapacity);
+			double collectableFruits = Math.Min(fruitsProduced, fruitCapacity);
 			double fruitsPerSec = collectableFruits / 60;
-			double sec = fruitsPerSec * farmModel.fruitValue;
-			sec += sec * gameModel.infinitySeeds * GetInfinitySeedsBonus();
-			gameModel.baseMoneyEarnings += sec;
+			double moneyPerSec = fruitsPerSec * farmModel.fruitValue;
+			moneyPerSec += moneyPerSec * gameModel.infinitySeeds * GetInfinitySeedsBonus();
+			gameModel.baseMoneyEarnings += moneyPerSec;
 			float temporaryBonus = GetTemporaryValueBonus(gameModel, serverTimestamp);
-			sec *= Math.Max(temporaryBonus, 1);
-			sec *= farmModel.tapValueMultiplier;
-			gameModel.moneyEarnings += sec;
-			double earned = sec * deltaTime;
+			moneyPerSec *= Math.Max(temporaryBonus, 1);
+			moneyPerSec *= farmModel.tapValueMultiplier;
+			gameModel.moneyEarnings += moneyPerSec;
+			double earned = moneyPerSec * deltaTime;
 			gameModel.AddMoney(earned);
 			double plantsIncreasePerSec = farmModel.GetPlantsIncreasePerSec();
 			double oldPlants = farmModel.plants;
@@ -764,7 +764,7 @@ namespace zaltanix.idlechoco
 				farmModel.cropWarningMode = FarmModel.eWarningMode.DISABLED;
 			}
 
-			if (fruitsIncrease >= farmModel.vehicleCapacity || fruitsIncrease >= farmModel.truckFruitCapacity)
+			if (fruitsProduced >= farmModel.vehicleCapacity || fruitsProduced >= farmModel.truckFruitCapacity)
 			{
 				if (farmModel.vehicleWarningMode != FarmModel.eWarningMode.ENABLED)
 				{
@@ -869,7 +869,7 @@ namespace zaltanix.idlechoco
 			// The two fruit-value types feed a single stat, so both are gathered together
 			// whichever of the two was requested.
 			bool eitherType = researchType == ResearchStaticModel.eResearchType.FRUIT_VALUE_MULT || researchType == ResearchStaticModel.eResearchType.FRUIT_VALUE_MULT_IT;
-			double eitherModifier = 1;
+			double itModifier = 1;
 			List<double> accDiffValue = new List<double>();
 			if (farmModel != default)
 			{
@@ -893,8 +893,7 @@ namespace zaltanix.idlechoco
 						{
 							if (researchModel.level > 0)
 							{
-								double it = Math.Pow(researchModel.staticModel.bonus_per_level, researchModel.level);
-								eitherModifier *= it;
+								itModifier *= Math.Pow(researchModel.staticModel.bonus_per_level, researchModel.level);
 							}
 						}
 						else
@@ -942,8 +941,7 @@ namespace zaltanix.idlechoco
 					{
 						if (researchModel.level > 0)
 						{
-							double it = Math.Pow(researchModel.staticModel.bonus_per_level, researchModel.level);
-							eitherModifier *= it;
+							itModifier *= Math.Pow(researchModel.staticModel.bonus_per_level, researchModel.level);
 						}
 					}
 					else if (researchModel.type == ResearchStaticModel.eResearchType.MAX_TAP_VALUE_INCR || researchModel.type == ResearchStaticModel.eResearchType.MAX_RESISTANCE ||
@@ -962,7 +960,7 @@ namespace zaltanix.idlechoco
 
 			// Applies the multiplicative "_IT" factor last, then removes the base 1. With no
 			// levels bought, every stat comes out as 0.
-			multiplierModifier *= eitherModifier;
+			multiplierModifier *= itModifier;
 			multiplierModifier--;
 			switch (researchType)
 			{
@@ -1082,20 +1080,20 @@ namespace zaltanix.idlechoco
 		private float GetTemporaryValueBonus(GameModel gameModel, int serverTimestamp)
 		{
 			float bonus = 0;
-			int booster = gameModel.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_2);
-			if (booster > serverTimestamp)
+			int boosterEndTimestamp = gameModel.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_2);
+			if (boosterEndTimestamp > serverTimestamp)
 			{
 				bonus += _bolt2StaticModel.bonus;
 			}
 
-			booster = gameModel.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_4);
-			if (booster > serverTimestamp)
+			boosterEndTimestamp = gameModel.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_4);
+			if (boosterEndTimestamp > serverTimestamp)
 			{
 				bonus += _bolt4StaticModel.bonus;
 			}
 
-			booster = gameModel.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_50);
-			if (booster > serverTimestamp)
+			boosterEndTimestamp = gameModel.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.BOLT_50);
+			if (boosterEndTimestamp > serverTimestamp)
 			{
 				bonus += _bolt50StaticModel.bonus;
 			}

@@ -181,7 +181,7 @@ namespace zaltanix.idlechoco
         /// <summary>
         /// The extractor stands once it has a level.
         /// </summary>
-        public void RefresMapExtractor(FarmModel farmModel)
+        public void RefreshMapExtractor(FarmModel farmModel)
         {
             GetMapFarm(farmModel).extractorTransform.gameObject.SetActive(farmModel.dynamicModel.extractorLevel > 0);
         }
@@ -209,7 +209,7 @@ namespace zaltanix.idlechoco
             {
                 RefreshMapTrucks(farmModel, i);
             }
-            RefresMapExtractor(farmModel);
+            RefreshMapExtractor(farmModel);
 
             // The mayor first: every tap on the belt plays the farm's mayor.
             _characterSystem.CreateLaboratoryCharacters(farmModel);

@@ -95,7 +95,7 @@ namespace zaltanix.idlechoco
 		{
 			var eventDataCurrentPosition = new PointerEventData(EventSystem.current)
 			{
-				position = new Vector2(tapPosition.x, tapPosition.y)
+				position = tapPosition
 			};
 			
 			var results = new List<RaycastResult>();
@@ -124,11 +124,10 @@ namespace zaltanix.idlechoco
 		{
 			// NONE allows everything, INVALID blocks everything, and any other filter needs a
 			// matching type and either a matching farm index or the -1 wildcard.
-			bool retVal = (filterType == SelectController.eType.NONE) ||
-			              ((filterType != SelectController.eType.INVALID) &&
-			              (selectController != null) && (selectController.type == filterType) && 
-			              (selectController.farmTypeIndex == filterFarmTypeIndex || filterFarmTypeIndex == ALL_VALID_FARM_TYPE_INDEX));
-			return retVal;
+			return (filterType == SelectController.eType.NONE) ||
+			       ((filterType != SelectController.eType.INVALID) &&
+			       (selectController != null) && (selectController.type == filterType) && 
+			       (selectController.farmTypeIndex == filterFarmTypeIndex || filterFarmTypeIndex == ALL_VALID_FARM_TYPE_INDEX));
 		}
 		
 		private void UnsubscribeToEvents()
@@ -314,16 +313,16 @@ namespace zaltanix.idlechoco
 			_musicSystem.PlayCropTap();
 
 			// The fire effect name uses crop level 0 plus one, e.g. level 2 gives "FX_Fire_3_TAP".
-			int moreFireIndex = farmModel.GetCropLevel (0);
-			moreFireIndex++;
-			string moreFireFX = "FX_Fire_" + moreFireIndex + "_TAP";
-			PooledParticle fire = (GameObjectPool.instance.getObject (moreFireFX, true)).GetComponent<PooledParticle> ();
+			int fireFxIndex = farmModel.GetCropLevel (0);
+			fireFxIndex++;
+			string fireFxName = "FX_Fire_" + fireFxIndex + "_TAP";
+			PooledParticle fire = (GameObjectPool.instance.getObject (fireFxName, true)).GetComponent<PooledParticle> ();
 			fire.SetParentTransform (cookingController.fxTapFirePosition);
 			fire.effect.Play ();
 
-			string newFX = farmModel.staticModel.tap_fx;
+			string tapFxName = farmModel.staticModel.tap_fx;
 
-			PooledParticle fx = (GameObjectPool.instance.getObject (newFX, true)).GetComponent<PooledParticle> ();
+			PooledParticle fx = (GameObjectPool.instance.getObject (tapFxName, true)).GetComponent<PooledParticle> ();
 			fx.SetParentTransform (cookingController.fxTapPosition);
 			fx.effect.Play ();
 
