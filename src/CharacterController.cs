@@ -209,7 +209,7 @@ namespace zaltanix.idlechoco
         /// </summary>
         public void TurnBack()
         {
-            base.transform.rotation = Quaternion.Euler(0,0,0);
+            transform.rotation = Quaternion.Euler(0,0,0);
             _turnedBack = true;
         }
 
@@ -219,11 +219,10 @@ namespace zaltanix.idlechoco
             {
                 return;
             }
-            base.transform.rotation = Quaternion.Euler(0,-180,0);
+            transform.rotation = Quaternion.Euler(0,-180,0);
             _turnedBack = false;
         }
 
-        // Nested Types
         public enum eAction
         {
             Idle,

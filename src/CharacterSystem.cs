@@ -59,39 +59,39 @@ namespace zaltanix.idlechoco
 		public const int CHEF_2_INDEX = 1;
 		public const int CHEF_3_INDEX = 2;
 
-		float _timeBelt;
+		float _beltTapTimeLeft;
 		bool _isBeltTapped;
 
 		//
 
 		public void Enable()
 		{
-			var mapModel = _gameController.mapController;
-			var mapFarmModels = mapModel.farms;
+			var mapController = _gameController.mapController;
+			var mapFarmModels = mapController.farms;
 
 			_gameFarmModels = new GameFarmModel[mapFarmModels.Length];
 
 			for (int i = 0; i < mapFarmModels.Length; ++i)
 			{
 				var mapFarmModel = mapFarmModels [i];
-				var farmModel = new GameFarmModel ();
-				_gameFarmModels [i] = farmModel;
+				var gameFarmModel = new GameFarmModel ();
+				_gameFarmModels [i] = gameFarmModel;
 
-				farmModel.crops = new GameCropModel[mapFarmModel.crops.Length];
+				gameFarmModel.crops = new GameCropModel[mapFarmModel.crops.Length];
 
 				for (int j = 0; j < mapFarmModel.crops.Length; ++j)
 				{
 					var mapCropModel = mapFarmModel.crops [j];
 					var cropModel = new GameCropModel ();
-					farmModel.crops [j] = cropModel;
+					gameFarmModel.crops [j] = cropModel;
 
 					// Capacities are only presizing hints. The lists grow to however many spots
 					// the map defines.
-					cropModel.freeFarmerSpotTransforms = new List<Transform> (mapFarmModel.crops.Length * 6);
-					cropModel.allFarmerSpotTransforms = new List<Transform> (mapFarmModel.crops.Length * 6);
+					cropModel.freeFarmerSpotTransforms = new List<Transform> (mapFarmModel.crops.Length * FARMER_MAX_COUNT);
+					cropModel.allFarmerSpotTransforms = new List<Transform> (mapFarmModel.crops.Length * FARMER_MAX_COUNT);
 
-					cropModel.freeChefSpotTransforms = new List<Transform> (mapFarmModel.crops.Length * 3);
-					cropModel.allChefSpotTransforms = new List<Transform> (mapFarmModel.crops.Length * 3);
+					cropModel.freeChefSpotTransforms = new List<Transform> (mapFarmModel.crops.Length * CHEF_MAX_COUNT);
+					cropModel.allChefSpotTransforms = new List<Transform> (mapFarmModel.crops.Length * CHEF_MAX_COUNT);
 
 					for (int k = 0; k < mapCropModel.workerSpotTransforms.Length; ++k)
 					{
@@ -110,11 +110,11 @@ namespace zaltanix.idlechoco
 					cropModel.managerSpotTransforms = mapCropModel.managerSpotTransforms;
 				}
 
-				farmModel.mayorSpotTransforms = mapFarmModel.mayorSpotTransforms;
-				farmModel.mechanicSpotTransform = mapFarmModel.mechanicSpotTransform;
-				farmModel.scientistSpotTransform = mapFarmModel.scientistSpotTransform;
-				farmModel.engineerSpotTransform = mapFarmModel.engineerSpotTransform;
-				farmModel.extractorTransform = mapFarmModel.extractorTransform;
+				gameFarmModel.mayorSpotTransforms = mapFarmModel.mayorSpotTransforms;
+				gameFarmModel.mechanicSpotTransform = mapFarmModel.mechanicSpotTransform;
+				gameFarmModel.scientistSpotTransform = mapFarmModel.scientistSpotTransform;
+				gameFarmModel.engineerSpotTransform = mapFarmModel.engineerSpotTransform;
+				gameFarmModel.extractorTransform = mapFarmModel.extractorTransform;
 			}
 		}
 
@@ -241,8 +241,6 @@ namespace zaltanix.idlechoco
 
 		public void CreateLaboratoryCharacters(FarmModel farmModel)
 		{
-			var gameModel = this._gameController.model;
-
 			if (farmModel.mayor == null)
 			{
 				CreateMayor (farmModel);
@@ -290,7 +288,7 @@ namespace zaltanix.idlechoco
 		{
 			int max = 2;
 
-			for (int i = 0, count = max; i < count; ++i)
+			for (int i = 0; i < max; ++i)
 			{
 				CreateFarmer (farmModel, cropIndex, i);
 			}
@@ -383,8 +381,8 @@ namespace zaltanix.idlechoco
 						break;
 
 					case (CharacterController.eAction.Run):
-						bool farmerStopped = MoveCharacter (characterController, deltaTime);
-						if (!farmerStopped)
+						bool isMoving = MoveCharacter (characterController, deltaTime);
+						if (!isMoving)
 						{
 							// On arrival the character is snapped exactly onto the spot's position
 							// and rotation to remove any leftover offset before choosing a new
@@ -606,8 +604,6 @@ namespace zaltanix.idlechoco
 
 		void RefreshMayorAction(CharacterController characterController, float deltaTime)
 		{
-			FarmModel farmModel = characterController.farmModel;
-
 			characterController.timeLeft = Mathf.Max (characterController.timeLeft - deltaTime * characterController.animator.speed, 0f);
 
 			// The countdown still runs during the tutorial, but the mayor picks no new action
@@ -631,8 +627,8 @@ namespace zaltanix.idlechoco
 					break;
 					
 				case (CharacterController.eAction.Run):
-					bool farmerStopped = MoveCharacter (characterController, deltaTime);
-					if (!farmerStopped)
+					bool isMoving = MoveCharacter (characterController, deltaTime);
+					if (!isMoving)
 					{
 						InitializeTransform (characterController.cachedTransform, characterController.targetSpot);
 						ChooseRandomMayorBreak (characterController);
@@ -718,23 +714,23 @@ namespace zaltanix.idlechoco
 
 		Transform GetNextMayorSpot(CharacterController characterController)
 		{
-			GameFarmModel farmModel = characterController.currentFarm;
+			GameFarmModel gameFarmModel = characterController.currentFarm;
 
 			Transform newTransform;
 			// The mayor walks back and forth along the spot array, reversing at either end. With 4
 			// spots going forward from index 3, it turns and heads to index 2. At least two spots
 			// are needed, or the reverse index falls outside the array.
-			int currentIndex = farmModel.GetMayorSpotIndex (characterController.targetSpot);
+			int currentIndex = gameFarmModel.GetMayorSpotIndex (characterController.targetSpot);
 			if (characterController.isNormalDirection)
 			{
 				int nextIndex = currentIndex + 1;
 		
-				if (nextIndex >= farmModel.mayorSpotTransforms.Length)
+				if (nextIndex >= gameFarmModel.mayorSpotTransforms.Length)
 				{
-					nextIndex = farmModel.mayorSpotTransforms.Length - 2;
+					nextIndex = gameFarmModel.mayorSpotTransforms.Length - 2;
 					characterController.isNormalDirection = false;
 				}
-				newTransform = farmModel.mayorSpotTransforms [nextIndex];
+				newTransform = gameFarmModel.mayorSpotTransforms [nextIndex];
 			}
 			else
 			{
@@ -744,7 +740,7 @@ namespace zaltanix.idlechoco
 					nextIndex = 1;
 					characterController.isNormalDirection = true;
 				}
-				newTransform = farmModel.mayorSpotTransforms [nextIndex];
+				newTransform = gameFarmModel.mayorSpotTransforms [nextIndex];
 			}
 			return newTransform;
 		}
@@ -917,9 +913,9 @@ namespace zaltanix.idlechoco
 
 			// Index is fixed at 0: the free list is used as a queue, and an empty list throws
 			// here.
-			int randomIndex = 0; //ordered by position
-			Transform spot = cropModel.freeFarmerSpotTransforms [randomIndex];
-			cropModel.freeFarmerSpotTransforms.RemoveAt (randomIndex);
+			int firstIndex = 0; //ordered by position
+			Transform spot = cropModel.freeFarmerSpotTransforms [firstIndex];
+			cropModel.freeFarmerSpotTransforms.RemoveAt (firstIndex);
 			return spot;
 		}
 
@@ -927,18 +923,18 @@ namespace zaltanix.idlechoco
 		{
 			GameCropModel cropModel = characterController.currentCrop;
 
-			int randomIndex = 0; //ordered by position
-			Transform spot = cropModel.freeChefSpotTransforms [randomIndex];
-			cropModel.freeChefSpotTransforms.RemoveAt (randomIndex);
+			int firstIndex = 0; //ordered by position
+			Transform spot = cropModel.freeChefSpotTransforms [firstIndex];
+			cropModel.freeChefSpotTransforms.RemoveAt (firstIndex);
 			return spot;
 		}
 
-		public void CreateChef(FarmModel farmModel, int cropIndex, int farmerIndex)
+		public void CreateChef(FarmModel farmModel, int cropIndex, int chefIndex)
 		{
 			// Picks the pool variant from slot plus crop, wrapped into 1..6. For example, slot 2
 			// on crop 5 gives (2+5)%6+1 = 2, which is "Chef2".
-			int cheffIndex = (farmerIndex + cropIndex) % (FARMER_MAX_COUNT) + 1;
-			string variant = "Chef" + cheffIndex;
+			int skinIndex = (chefIndex + cropIndex) % (FARMER_MAX_COUNT) + 1;
+			string variant = "Chef" + skinIndex;
 			// A chef of the same variant already on this farm is not spawned twice.
 			for (int i = 0; i < farmModel.chefs.Count; ++i)
 				if (farmModel.chefs [i].name == variant)
@@ -973,8 +969,8 @@ namespace zaltanix.idlechoco
 		{
 			// Same wrap as chefs: slot 5 on crop 0 gives "PastryChef6", and slot 0 on crop 1 gives
 			// "PastryChef2". Different slot and crop pairs can map to the same skin.
-			int farmerPastreayIndex = (farmerIndex + cropIndex) % (FARMER_MAX_COUNT) + 1;
-			CharacterController characterController = GameObjectPool.instance.getObject ("PastryChef" + farmerPastreayIndex).GetComponent<CharacterController> ();
+			int skinIndex = (farmerIndex + cropIndex) % FARMER_SKINS_COUNT + 1;
+			CharacterController characterController = GameObjectPool.instance.getObject ("PastryChef" + skinIndex).GetComponent<CharacterController> ();
 
 			int farmTypeIndex = farmModel.staticModel.type_index;
 			GameFarmModel gameFarmModel = _gameFarmModels [farmTypeIndex];
@@ -1162,18 +1158,16 @@ namespace zaltanix.idlechoco
 		{
 			// The reminder object is parented under the character's alert point, so it moves with
 			// the character. It is not returned to the pool by RemoveCharacter.
-			GameObject courutine = GameObjectPool.instance.getObject ("reminder");
-			courutine.transform.SetParent (character.alertTransformPoint);
-			courutine.transform.localPosition = Vector2.zero;
-			courutine.transform.localRotation = Quaternion.Euler(10, 180, 0);
+			GameObject reminder = GameObjectPool.instance.getObject ("reminder");
+			reminder.transform.SetParent (character.alertTransformPoint);
+			reminder.transform.localPosition = Vector2.zero;
+			reminder.transform.localRotation = Quaternion.Euler(10, 180, 0);
 		}
 
 		//
 
 		void RefreshScientistAction(CharacterController characterController, float deltaTime)
 		{
-			FarmModel farmModel = characterController.farmModel;
-
 			characterController.timeLeft = Mathf.Max (characterController.timeLeft - deltaTime * characterController.animator.speed, 0f);
 
 			switch (characterController.currentAction)
@@ -1200,8 +1194,8 @@ namespace zaltanix.idlechoco
 					break;
 
 				case (CharacterController.eAction.Run):
-					bool farmerStopped = MoveCharacter (characterController, deltaTime);
-					if (!farmerStopped)
+					bool isMoving = MoveCharacter (characterController, deltaTime);
+					if (!isMoving)
 					{
 						InitializeTransform (characterController.cachedTransform, characterController.targetSpot);
 						ChooseRandomScientistAction (characterController);
@@ -1215,21 +1209,21 @@ namespace zaltanix.idlechoco
 
 		void ChooseRandomScientistAction(CharacterController characterController)
 		{
-            var farmModel = characterController.currentFarm;
-            int actionId;
+            var gameFarmModel = characterController.currentFarm;
+            eTYPE_SCIENTIST_ACTTION actionId;
 
 			if (characterController.type == CharacterController.eType.SCIENTIST_PREMIUM)
 			{
 				// On arrival the action is chosen from the spot reached, not at random, and
 				// anything unknown falls back to idle.
-				actionId = (int)farmModel.GetScientistPremiumSpotAction(characterController.targetSpot);
+				actionId = gameFarmModel.GetScientistPremiumSpotAction(characterController.targetSpot);
 			}
 			else
 			{
-				actionId = (int)farmModel.GetScientistSpotAction(characterController.targetSpot);
+				actionId = gameFarmModel.GetScientistSpotAction(characterController.targetSpot);
 			}
 
-			switch ((eTYPE_SCIENTIST_ACTTION)actionId){
+			switch (actionId){
 				case eTYPE_SCIENTIST_ACTTION.IDLE: 
 					PlayScientistIdle(characterController);
 					break;
@@ -1283,15 +1277,15 @@ namespace zaltanix.idlechoco
 
 			if(forceIdle) nextActionType = 0;
 
-			var farmModel = characterController.currentFarm;
+			var gameFarmModel = characterController.currentFarm;
 
             if (characterController.type == CharacterController.eType.SCIENTIST_PREMIUM)
             {
-                characterController.targetSpot = farmModel.GetScientistPremiumSpot((eTYPE_SCIENTIST_ACTTION)nextActionType);
+                characterController.targetSpot = gameFarmModel.GetScientistPremiumSpot((eTYPE_SCIENTIST_ACTTION)nextActionType);
             }
 			else
 			{
-			    characterController.targetSpot = farmModel.GetScientistSpot((eTYPE_SCIENTIST_ACTTION)nextActionType);
+			    characterController.targetSpot = gameFarmModel.GetScientistSpot((eTYPE_SCIENTIST_ACTTION)nextActionType);
 			}
 
 			characterController.cachedTransform.LookAt(characterController.targetSpot);
@@ -1307,13 +1301,13 @@ namespace zaltanix.idlechoco
 
 			// Each tap restarts a half-second window. CheckBeltTap counts it down using Unity's
 			// frame delta rather than the deltaTime passed to UpdateSystem.
-			_timeBelt = 0.5f;
+			_beltTapTimeLeft = 0.5f;
 			_isBeltTapped = true;
 		}
 
 		void CheckBeltTap(){
-			_timeBelt -= Time.deltaTime;
-			if(_timeBelt < 0){
+			_beltTapTimeLeft -= Time.deltaTime;
+			if(_beltTapTimeLeft < 0){
 				_isBeltTapped = false;
 			}
 		}
