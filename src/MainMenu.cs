@@ -134,8 +134,6 @@ namespace zaltanix.idlechoco
 		private static Sprite _questCompletedIcon;
 		private static Sprite _questProgressIcon;
 
-		private static System.Action<string> js;
-		
 		private QuestSign _questSign;
 		private QuestSign QuestSign
 		{
@@ -643,14 +641,14 @@ namespace zaltanix.idlechoco
 			plantBarWidget.plantsLabel.text = farmModel.plants.ToDotSeparated();
 
 			// Ready to evolve alert
-			int maxFruitLvl = farmModel.staticModel.fruit_values.Length;
-			// Both indexes are clamped to maxFruitLvl - 1 so the price lookups stay in range once
+			int fruitLevelCount = farmModel.staticModel.fruit_values.Length;
+			// Both indexes are clamped to fruitLevelCount - 1 so the price lookups stay in range once
 			// the last level is reached. With 5 fruit values and level 4 discovered, the index is
 			// Min(5, 4) = 4, so the alert keeps comparing against the last price.
-			int nextFruitLvlToDiscover = Mathf.Min(farmModel.fruitLevelDiscovered + 1, maxFruitLvl - 1);
+			int nextFruitLvlToDiscover = Mathf.Min(farmModel.fruitLevelDiscovered + 1, fruitLevelCount - 1);
 			double newFruitMoneyCost = farmModel.staticModel.discover_prices[nextFruitLvlToDiscover];
 			
-			int nextPlantLvl = Mathf.Min(farmModel.dynamicModel.level + 1, maxFruitLvl - 1);
+			int nextPlantLvl = Mathf.Min(farmModel.dynamicModel.level + 1, fruitLevelCount - 1);
 			double evolveMoneyCost = farmModel.staticModel.evolve_prices[nextPlantLvl];
 			
 			// The alert shows when either price is strictly below current money, so money equal to
@@ -694,9 +692,6 @@ namespace zaltanix.idlechoco
 			{
 				HideMaxHeatEffect();
 			}
-
-			int currentTimestamp = _serverTimeController.GetServerTimestamp();
-			int ultraCatEndTimestamp = _gameController.model.GetBoosterEndTimestamp(BoosterStaticModel.eBoosterId.ULTRA_CAT);
 
 			tapBonusWidget.fillBar.color = actualColor;
 			// The widget hides only when resistance is exactly 1 and the multiplier is at most 1.
@@ -891,7 +886,7 @@ namespace zaltanix.idlechoco
 				{
 					RefreshSocialStatus();
 					ShowBadges(info);
-				}, x => { UnityEngine.Debug.LogError("OnGooglePlayButtonClick Authenticate fail: " + x); });
+				}, error => { UnityEngine.Debug.LogError("OnGooglePlayButtonClick Authenticate fail: " + error); });
             }
             else
             {
@@ -904,7 +899,7 @@ namespace zaltanix.idlechoco
 		private void ShowBadges(string info)
 		{
 			UnityEngine.Debug.Log("antes de mostrar achievements. User autenticado? " + _authenticateSystem.IsAuthenticated());
-			GooglePlayGames.PlayGamesPlatform.Instance.ShowAchievementsUI(UIStatus =>
+			GooglePlayGames.PlayGamesPlatform.Instance.ShowAchievementsUI(status =>
 			{
 
                 // The sign-in state is saved after the achievements UI returns, because the player

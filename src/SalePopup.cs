@@ -86,21 +86,21 @@ namespace zaltanix.idlechoco
       // The local tier sale is resolved from the warehouse at TaskCreateLocalSale.lastSaleIndex;
       // an absent tier or an empty sales list leaves it null, and the purchase handler then skips
       // the re-registration step.
-      this._localSaleTierStaticModel = this._gameStaticModel.GetSaleTier("CATS_SALE_TIER_2");
+      this._localSaleTierStaticModel = this._gameStaticModel.GetSaleTier(TaskCreateLocalSale.LOCAL_SALE_TIER_ID);
       if (this._localSaleTierStaticModel != null && this._localSaleTierStaticModel.sales != null && this._localSaleTierStaticModel.sales.Length > 0)
       {
         this._localSaleTierSale = (Sale) this._salesWarehouse.Find(this._localSaleTierStaticModel.sales[TaskCreateLocalSale.lastSaleIndex]);
       }
       else
       {
-        this._localSaleTierSale = (Sale) null;
+        this._localSaleTierSale = null;
       }
       int popupColor = this._saleInfoStaticModel.popup_color;
-      this.frame.sprite = this._assetProvider.ProvideResourceByName<Sprite>("gradient_" + (object) popupColor);
+      this.frame.sprite = this._assetProvider.ProvideResourceByName<Sprite>("gradient_" + popupColor);
       this.valueImage.sprite = this._assetProvider.ProvideResourceByName<Sprite>("icon_" + this._saleInfoStaticModel.x_value.ToLower() + "_value");
-      this.title.text = Language.Get("UI_SALE_POPUP_TITLE_" + (object) popupColor);
+      this.title.text = Language.Get("UI_SALE_POPUP_TITLE_" + popupColor);
       this.multiplierLabel.text = Language.Get("UI_SALE_POPUP_MULTIPLIER");
-      this.illustration.sprite = this._assetProvider.ProvideResourceByName<Sprite>("icon_offer_illustration_" + (object) popupColor);
+      this.illustration.sprite = this._assetProvider.ProvideResourceByName<Sprite>("icon_offer_illustration_" + popupColor);
       // Resource slot 0 of the in-app is shown as the gem amount.
       this.gemsLabel.text = "+ " + this._inAppStaticModel.GetResourceAmount(0).ToDotSeparated() + " " + Language.Get("gems", "RESOURCES");
       int licenseWidgetCount;
@@ -110,7 +110,7 @@ namespace zaltanix.idlechoco
       {
         int max_silo = this._gameStaticModel.GetGameConfig().max_silos[1];
         this.licenseWidget.SetName(Language.Get("UI_SALE_POPUP_PRO_LICENSE_NAME"));
-        this.licenseWidget.SetDescription(string.Format(Language.Get("UI_SALE_POPUP_PRO_LICENSE_DESCRIPTION"), (object) max_silo));
+        this.licenseWidget.SetDescription(string.Format(Language.Get("UI_SALE_POPUP_PRO_LICENSE_DESCRIPTION"), max_silo));
         this.licenseWidget.Show();
         this.fakeSaleWidget.SetActive(true);
         licenseWidgetCount = 1;
@@ -138,17 +138,17 @@ namespace zaltanix.idlechoco
           SaleWidget cardSaleWidget = this.cardSaleWidgets[licenseWidgetCount + index];
           int card_amount = this._saleInfoStaticModel.card_amounts[index];
           string card_id = this._saleInfoStaticModel.card_ids[index];
-          ResearchModel researchByTemplateId = this._gameController.model.GetResearchByTemplateId(card_id);
+          ResearchModel research = this._gameController.model.GetResearchByTemplateId(card_id);
           cardSaleWidget.SetRarity(Language.Get("UI_SALE_POPUP_PREMIUM_RESEARCH_RARITY"));
           // Researches without an icon keep whatever sprite the widget last held.
-          if (!string.IsNullOrEmpty(researchByTemplateId.staticModel.icon))
+          if (!string.IsNullOrEmpty(research.staticModel.icon))
           {
-            Sprite sprite = this._assetProvider.ProvideResourceByName<Sprite>(researchByTemplateId.staticModel.icon);
+            Sprite sprite = this._assetProvider.ProvideResourceByName<Sprite>(research.staticModel.icon);
             cardSaleWidget.SetIcon(sprite);
           }
-          string name = "+" + (object) card_amount + " " + Language.Get(researchByTemplateId.templateId, "RESEARCHES");
+          string name = "+" + card_amount + " " + Language.Get(research.templateId, "RESEARCHES");
           cardSaleWidget.SetName(name);
-          string description = string.Format(Language.Get(researchByTemplateId.templateId + "_DESC", "RESEARCHES"), (object) researchByTemplateId.GetDescriptionValue());
+          string description = string.Format(Language.Get(research.templateId + "_DESC", "RESEARCHES"), research.GetDescriptionValue());
           cardSaleWidget.SetDescription(description);
           cardSaleWidget.Show();
         }
@@ -161,29 +161,29 @@ namespace zaltanix.idlechoco
         boostCount = this._saleInfoStaticModel.boost_ids.Length;
         for (int index = 0; index < this._saleInfoStaticModel.boost_ids.Length; ++index)
         {
-          SaleWidget cardSaleWidget = this.cardSaleWidgets[boostWidgetOffset + index];
+          SaleWidget saleWidget = this.cardSaleWidgets[boostWidgetOffset + index];
           // Boost amounts are stored after the card amounts, hence the cardCount offset.
-          int card_amount = this._saleInfoStaticModel.card_amounts[cardCount + index];
+          int boostAmount = this._saleInfoStaticModel.card_amounts[cardCount + index];
           string boost_id = this._saleInfoStaticModel.boost_ids[index];
           BoosterStaticModel booster = this._gameStaticModel.GetBooster(boost_id);
-          cardSaleWidget.SetRarity(Language.Get("UI_SALE_POPUP_BOOSTER_RARITY"));
+          saleWidget.SetRarity(Language.Get("UI_SALE_POPUP_BOOSTER_RARITY"));
           Sprite sprite = this._assetProvider.ProvideResourceByName<Sprite>(booster.icon);
-          cardSaleWidget.SetIcon(sprite);
-          string name = "+" + (object) card_amount + " " + Language.Get(boost_id, "BOOSTERS");
-          cardSaleWidget.SetName(name);
-          string description = string.Format(Language.Get(boost_id + "_DESC", "BOOSTERS"), (object) booster.duration.ToLongReadableTime(1).ToLower());
+          saleWidget.SetIcon(sprite);
+          string name = "+" + boostAmount + " " + Language.Get(boost_id, "BOOSTERS");
+          saleWidget.SetName(name);
+          string description = string.Format(Language.Get(boost_id + "_DESC", "BOOSTERS"), booster.duration.ToLongReadableTime(1).ToLower());
           // Newlines in the localized booster text are flattened so the description stays on one
           // line in the widget.
           string singleLineDescription = description.Replace("\n", " ");
-          cardSaleWidget.SetDescription(singleLineDescription);
-          cardSaleWidget.Show();
+          saleWidget.SetDescription(singleLineDescription);
+          saleWidget.Show();
         }
       }
       // Any leftover slots from a previous, larger sale are hidden.
       for (int index = boostWidgetOffset + boostCount; index < this.cardSaleWidgets.Length; ++index)
       {
-        SaleWidget cardSaleWidget = this.cardSaleWidgets[index];
-        cardSaleWidget.Hide();
+        SaleWidget saleWidget = this.cardSaleWidgets[index];
+        saleWidget.Hide();
       }
       this.SetPrice();
       // Any earlier countdown is stopped first, so reopening the popup never runs two coroutines
@@ -195,9 +195,9 @@ namespace zaltanix.idlechoco
     public void OnOutAnimationStart()
     {
       this.StopRefreshTimeLeft();
-      this.saleDynamicModel = (SaleDynamicModel) null;
-      this._saleInfoStaticModel = (SaleInfoStaticModel) null;
-      this._inAppStaticModel = (zaltanix.corebase.InAppStaticModel) null;
+      this.saleDynamicModel = null;
+      this._saleInfoStaticModel = null;
+      this._inAppStaticModel = null;
     }
 
     public void OnBuyButtonClick()
@@ -214,13 +214,13 @@ namespace zaltanix.idlechoco
     {
       WaitPopup waitPopup = this._menuProvider.GetMenuNow<WaitPopup>("WaitPopup");
       waitPopup.SetDescriptionText(Language.Get("ME_WAIT_PURCHASE_DESC", "MESSAGES"));
-      ((BasicMenu) waitPopup).Show();
+      waitPopup.Show();
     }
 
     private void OnBuySuccess(CallPurchaseSale call)
     {
       WaitPopup waitPopup = this._menuProvider.GetMenuNow<WaitPopup>("WaitPopup");
-      ((BasicMenu) waitPopup).Hide();
+      waitPopup.Hide();
       FlyingResourceWidget flyingGemsWidget = WidgetPool.instance.getObject("FlyingGemsWidget", true).GetComponent<FlyingResourceWidget>();
       flyingGemsWidget.Init(this.transform.position);
       MainMenu mainMenu = this._menuProvider.GetMenuNow<MainMenu>("MainMenu");
@@ -244,7 +244,7 @@ namespace zaltanix.idlechoco
         {
           // Dictionary Add throws if the id is already present in sales.
           this._gameDynamicModel.sales.Add(this._localSaleTierSale.Id, this._localSaleTierSale.Data);
-          this._salesWarehouse.RegisterAndResolve(this._localSaleTierSale.Id, (ISale) this._localSaleTierSale);
+          this._salesWarehouse.RegisterAndResolve(this._localSaleTierSale.Id, this._localSaleTierSale);
         }
       }
       mainMenu.CheckSale();
@@ -254,8 +254,8 @@ namespace zaltanix.idlechoco
         for (int index = 0; index < this._saleInfoStaticModel.card_ids.Length; ++index)
         {
           string card_id = this._saleInfoStaticModel.card_ids[index];
-          ResearchModel researchByTemplateId = this._gameController.model.GetResearchByTemplateId(card_id);
-          this._farmSystem.RefreshResearches(researchByTemplateId.staticModel.type);
+          ResearchModel research = this._gameController.model.GetResearchByTemplateId(card_id);
+          this._farmSystem.RefreshResearches(research.staticModel.type);
         }
       }
       // Premium characters are refreshed on the first farm only.
@@ -267,7 +267,7 @@ namespace zaltanix.idlechoco
     private void OnBuyFail()
     {
       WaitPopup waitPopup = this._menuProvider.GetMenuNow<WaitPopup>("WaitPopup");
-      ((BasicMenu) waitPopup).Hide();
+      waitPopup.Hide();
       MainMenu mainMenu = this._menuProvider.GetMenuNow<MainMenu>("MainMenu");
       mainMenu.UnlockGems();
     }
@@ -277,7 +277,7 @@ namespace zaltanix.idlechoco
       if (this._refreshTimeLeftCoroutine == null)
         return;
       this.StopCoroutine(this._refreshTimeLeftCoroutine);
-      this._refreshTimeLeftCoroutine = (Coroutine) null;
+      this._refreshTimeLeftCoroutine = null;
     }
 
     private IEnumerator RefreshTimeLeft()

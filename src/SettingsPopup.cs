@@ -107,14 +107,14 @@ namespace zaltanix.idlechoco
       }
       else
       {
-        this._authenticateSystem.Authenticate((Action<string>) (id =>
+        this._authenticateSystem.Authenticate(id =>
         {
           // The flag is persisted under HasBeenAuthenticated before the status refresh and link
           // check.
           PlayerPrefsX.SetBool("HasBeenAuthenticated", true);
           this.RefreshSocialStatus();
           this.CheckLink();
-        }), (Action<string>) (id => Debug.LogError((object) ("OnSocialConnectButtonClick Authenticate error: " + id))));
+        }, error => Debug.LogError("OnSocialConnectButtonClick Authenticate error: " + error));
       }
     }
 
@@ -123,14 +123,14 @@ namespace zaltanix.idlechoco
       CallCheckLink call = this._callFactory.Create<CallCheckLink>();
       call.id = this._authenticateSystem.GetUserId();
       // A successful check means the account is already linked, so only a message is shown.
-      call.Call((Action<CallBase>) (reply =>
+      call.Call(reply =>
       {
-        LabelPopup menuNow = this._menuProvider.GetMenuNow<LabelPopup>("LabelPopup");
-        menuNow.SetTitleText(Language.Get("UI_LABEL_POPUP_TITLE"));
-        menuNow.SetDescriptionText(Language.Get("UI_SETTINGS_ALREADY_LINKED_MESSAGE"));
-        menuNow.SetAcceptButtonCallback((UnityEngine.Events.UnityAction) null);
-        ((BasicMenu) menuNow).Show();
-      }), (Action<CallBase>) (reply =>
+        LabelPopup labelPopup = this._menuProvider.GetMenuNow<LabelPopup>("LabelPopup");
+        labelPopup.SetTitleText(Language.Get("UI_LABEL_POPUP_TITLE"));
+        labelPopup.SetDescriptionText(Language.Get("UI_SETTINGS_ALREADY_LINKED_MESSAGE"));
+        labelPopup.SetAcceptButtonCallback(null);
+        labelPopup.Show();
+      }, reply =>
       {
         // Only a missing link leads to creating one; any other error is ignored silently.
         if (reply.errorCode != ErrorCodes.SocialNetworkLinkDoesNotExist)
@@ -139,27 +139,27 @@ namespace zaltanix.idlechoco
         linkCall.idUser = this._userModel.id_user;
         linkCall.id = this._authenticateSystem.GetUserId();
         linkCall.socialNetwork = this._authenticateSystem.SocialNetworkName;
-        linkCall.Call((Action<CallBase>) (linkReply =>
+        linkCall.Call(linkReply =>
         {
-          LabelPopup menuNow = this._menuProvider.GetMenuNow<LabelPopup>("LabelPopup");
-          menuNow.SetTitleText(Language.Get("UI_LABEL_POPUP_TITLE"));
-          menuNow.SetDescriptionText(Language.Get("UI_SETTINGS_SUCCESS_LINKED_MESSAGE"));
+          LabelPopup labelPopup = this._menuProvider.GetMenuNow<LabelPopup>("LabelPopup");
+          labelPopup.SetTitleText(Language.Get("UI_LABEL_POPUP_TITLE"));
+          labelPopup.SetDescriptionText(Language.Get("UI_SETTINGS_SUCCESS_LINKED_MESSAGE"));
           // After a new link the game restarts when the message is accepted.
-          menuNow.SetAcceptButtonCallback((UnityEngine.Events.UnityAction) (() =>
+          labelPopup.SetAcceptButtonCallback(() =>
           {
             this._restartManager.Restart();
-          }));
-          ((BasicMenu) menuNow).Show();
-        }), (Action<CallBase>) (linkReply =>
+          });
+          labelPopup.Show();
+        }, linkReply =>
         {
-          LabelPopup menuNow = this._menuProvider.GetMenuNow<LabelPopup>("LabelPopup");
-          menuNow.SetTitleText(Language.Get("UI_LABEL_POPUP_TITLE"));
+          LabelPopup labelPopup = this._menuProvider.GetMenuNow<LabelPopup>("LabelPopup");
+          labelPopup.SetTitleText(Language.Get("UI_LABEL_POPUP_TITLE"));
           // The code shown is the link call's own error code.
-          menuNow.SetDescriptionText(string.Format(Language.Get("UI_SETTINGS_FAIL_LINKED_MESSAGE"), (object) ((CallBase) linkCall).errorCode.ToString()));
-          menuNow.SetAcceptButtonCallback((UnityEngine.Events.UnityAction) null);
-          ((BasicMenu) menuNow).Show();
-        }));
-      }));
+          labelPopup.SetDescriptionText(string.Format(Language.Get("UI_SETTINGS_FAIL_LINKED_MESSAGE"), linkCall.errorCode.ToString()));
+          labelPopup.SetAcceptButtonCallback(null);
+          labelPopup.Show();
+        });
+      });
     }
 
     public void OnContactButtonClick()
@@ -167,7 +167,7 @@ namespace zaltanix.idlechoco
       string address = "support@studio.example";
       string subject = this.EscapeURL("Idle Cooking Tycoon: Tap Chef, support");
       // Player and device details are prefilled in the mail body for support.
-      string body = this.EscapeURL("User id: " + this._userModel.Id + "\n Nick: " + this._userModel.nick + "\n Platform: " + (object) Application.platform + "\n Device: " + SystemInfo.deviceModel + "\n Version: " + Application.version + "\n-----------------------------------------------------\n");
+      string body = this.EscapeURL("User id: " + this._userModel.Id + "\n Nick: " + this._userModel.nick + "\n Platform: " + Application.platform + "\n Device: " + SystemInfo.deviceModel + "\n Version: " + Application.version + "\n-----------------------------------------------------\n");
       Application.OpenURL("mailto:" + address + "?subject=" + subject + "&body=" + body);
     }
 
@@ -190,27 +190,27 @@ namespace zaltanix.idlechoco
 
     public void OnInfoButtoClick()
     {
-      StatsPopup menuNow = this._menuProvider.GetMenuNow<StatsPopup>("StatsPopup");
-      menuNow.Show();
+      StatsPopup statsPopup = this._menuProvider.GetMenuNow<StatsPopup>("StatsPopup");
+      statsPopup.Show();
     }
 
     private bool ToggleCheckbox(CheckboxButton soundCheckbox, AudioSystem.ECategory category)
     {
       // Returns the mute state from before the toggle.
-      bool flag = this._musicSystem.IsMute(category);
-      if (flag)
+      bool wasMuted = this._musicSystem.IsMute(category);
+      if (wasMuted)
         this._musicSystem.Unmute(category);
       else
         this._musicSystem.Mute(category);
       this.RefreshCheckbox(soundCheckbox, category);
-      return flag;
+      return wasMuted;
     }
 
     private void RefreshCheckbox(CheckboxButton soundCheckbox, AudioSystem.ECategory category)
     {
-      bool flag = this._musicSystem.IsMute(category);
+      bool isMuted = this._musicSystem.IsMute(category);
       // A selected checkbox means the sound is on.
-      if (flag)
+      if (isMuted)
         soundCheckbox.Deselect();
       else
         soundCheckbox.Select();
@@ -218,10 +218,10 @@ namespace zaltanix.idlechoco
 
     public void OnRestorePurchasesButtonClick()
     {
-      LabelPopup menuNow = this._menuProvider.GetMenuNow<LabelPopup>("LabelPopup");
-      menuNow.SetTitleText(Language.Get("UI_LABEL_POPUP_TITLE"));
-      menuNow.SetDescriptionText(Language.Get("UI_RESTORE_PURCHASES_SUCCESS_DESC"));
-      ((BasicMenu) menuNow).Show();
+      LabelPopup labelPopup = this._menuProvider.GetMenuNow<LabelPopup>("LabelPopup");
+      labelPopup.SetTitleText(Language.Get("UI_LABEL_POPUP_TITLE"));
+      labelPopup.SetDescriptionText(Language.Get("UI_RESTORE_PURCHASES_SUCCESS_DESC"));
+      labelPopup.Show();
     }
 
     public void OnOutAnimationStart()

@@ -59,7 +59,7 @@ namespace zaltanix.idlechoco
     public void OnOutAnimationStart()
     {
       // Clearing the farm stops Update from refreshing bars after the popup starts closing.
-      this.farmModel = (FarmModel) null;
+      this.farmModel = null;
       this.infoWidget.Hide();
     }
 
@@ -72,27 +72,26 @@ namespace zaltanix.idlechoco
     {
       int numVehicles = this.farmModel.GetNumVehicles();
       int maxVehicles = this.farmModel.GetMaxVehicles();
-      this.title.text = Language.Get("UI_SHIPPING_DEPOT_POPUP_TITLE") + " " + (object) numVehicles + "/" + (object) maxVehicles;
+      this.title.text = Language.Get("UI_SHIPPING_DEPOT_POPUP_TITLE") + " " + numVehicles + "/" + maxVehicles;
       string unitLabel;
       // Vehicle capacity is converted to boxes before formatting; truck capacity is formatted
       // directly, so it is already in boxes.
-      string perMinuteUnit = ExtensionsUtil.ToNoDecimalsPerMinuteUnit(this.farmModel.ToBoxesAmount(this.farmModel.vehicleCapacity), out unitLabel);
-      this.maxCapacityLabel.text = perMinuteUnit + " " + unitLabel;
+      string capacityText = ExtensionsUtil.ToNoDecimalsPerMinuteUnit(this.farmModel.ToBoxesAmount(this.farmModel.vehicleCapacity), out unitLabel);
+      this.maxCapacityLabel.text = capacityText + " " + unitLabel;
       this.RefreshUtilizationBar();
     }
 
     private void RefreshUtilizationBar()
     {
-      // The division happens before the float cast; with integer fields the bar only shows 0 or
-      // whole multiples.
+      // The division happens before the float cast.
       this.utilizationBar.SetValue((float) (this.farmModel.dynamicModel.fruitsProduced / this.farmModel.vehicleCapacity));
     }
 
     private void RefreshTruckMaxCapacity()
     {
       string unitLabel;
-      string perMinuteUnit = ExtensionsUtil.ToNoDecimalsPerMinuteUnit(this.farmModel.truckCapacity, out unitLabel);
-      this.truckMaxCapacityLabel.text = perMinuteUnit + " " + unitLabel;
+      string capacityText = ExtensionsUtil.ToNoDecimalsPerMinuteUnit(this.farmModel.truckCapacity, out unitLabel);
+      this.truckMaxCapacityLabel.text = capacityText + " " + unitLabel;
       this.RefreshTruckUtilizationBar();
     }
 

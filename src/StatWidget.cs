@@ -86,23 +86,23 @@ namespace zaltanix.idlechoco
                     // Capacity is converted to boxes before formatting, unlike extraction, which
                     // is formatted directly.
                     var vehicleCapacityBoxes = currentFarm.ToBoxesAmount(currentFarm.vehicleCapacity);
-                    text = ExtensionsUtil.ToNoDecimalsPerMinuteUnit(vehicleCapacityBoxes, out string unitMinute);
-                    text += $" {unitMinute}";
+                    text = ExtensionsUtil.ToNoDecimalsPerMinuteUnit(vehicleCapacityBoxes, out string vehicleCapacityUnit);
+                    text += $" {vehicleCapacityUnit}";
                     break;
                 case Stat.Extraction:
-                    text = ExtensionsUtil.ToNoDecimalsPerMinuteUnit(currentFarm.GetPlantsIncreasePerMin(), out string unitMinute2);
-                    text += $" {unitMinute2}";
+                    text = ExtensionsUtil.ToNoDecimalsPerMinuteUnit(currentFarm.GetPlantsIncreasePerMin(), out string extractionUnit);
+                    text += $" {extractionUnit}";
                     break;
                 case Stat.ProductSold:
-                    text = ExtensionsUtil.ToShortNoDecimalsInUnit(currentFarm.GetFruitsProduced(), out string unitMinute3);
-                    text += $" {unitMinute3}";
+                    text = ExtensionsUtil.ToShortNoDecimalsInUnit(currentFarm.GetFruitsProduced(), out string productSoldUnit);
+                    text += $" {productSoldUnit}";
                     break;
                 case Stat.Birds:
                     text = _gameController.model.dronesCaught.ToString();
                     break;
                 case Stat.LifetimeEarning:
-                    text = ExtensionsUtil.ToShortUnit(_gameController.model.totalMoneyEarned, out var unit2);
-                    text += $" {unit2}";
+                    text = ExtensionsUtil.ToShortUnit(_gameController.model.totalMoneyEarned, out var lifetimeEarningUnit);
+                    text += $" {lifetimeEarningUnit}";
                     break;
                 case Stat.PrestigeMade:
                     text = _gameController.model.prestigeDoneCount.ToString();

@@ -72,28 +72,28 @@ namespace zaltanix.idlechoco
             int lastSaleIndex = TaskCreateLocalSale.lastSaleIndex;
             int lastSaleStartDate = TaskCreateLocalSale.lastSaleStartDate;
 
-            bool isFirstTime = false;
+            bool needsNewSale = false;
             DateTime currentServerTime = _serverTimeController.GetServerTime();
             if (lastSaleStartDate < 0 || lastSaleIndex < 0)
-                isFirstTime = true;
+                needsNewSale = true;
             else
             {
                 DateTime lastSaleStartDateObj = lastSaleStartDate.ToDate().Date; //date without exact time
                 // A sale lasts one day from its start; at or after that end a new sale is picked.
                 DateTime lastSaleEndDateObj = lastSaleStartDateObj.AddDays(1);
                 if (currentServerTime >= lastSaleEndDateObj)
-                    isFirstTime = true;
+                    needsNewSale = true;
             }
 
             // Also moves on when the stored index is past a shortened sales list or the current
             // sale already exists, at most once round the tier when every sale in it already exists.
             int salesTried = 0;
-            while ((isFirstTime || (lastSaleIndex >= salesTierModel.sales.Length || _gameDynamicModel.GetSale(salesTierModel.sales[lastSaleIndex]) != null)) && salesTried++ <= salesTierModel.sales.Length)
+            while ((needsNewSale || (lastSaleIndex >= salesTierModel.sales.Length || _gameDynamicModel.GetSale(salesTierModel.sales[lastSaleIndex]) != null)) && salesTried++ <= salesTierModel.sales.Length)
             {
                 SetNewSale(salesTierModel, currentServerTime);
                 lastSaleIndex = TaskCreateLocalSale.lastSaleIndex;
                 lastSaleStartDate = TaskCreateLocalSale.lastSaleStartDate;
-                isFirstTime = false;
+                needsNewSale = false;
             }
 
             string saleId = salesTierModel.sales[lastSaleIndex];
@@ -119,8 +119,8 @@ namespace zaltanix.idlechoco
 
 
             saleDynamicModel.start_time = lastSaleStartDate;
-            DateTime lastSaleEndDateObj2 = saleDynamicModel.start_time.ToDate().AddDays(1);
-            saleDynamicModel.end_time = lastSaleEndDateObj2.ToTimestamp();
+            DateTime saleEndDate = saleDynamicModel.start_time.ToDate().AddDays(1);
+            saleDynamicModel.end_time = saleEndDate.ToTimestamp();
 
             // The GetSale check above keeps a real id new; a "-" placeholder from an earlier run is
             // replaced.

@@ -52,23 +52,20 @@ namespace zaltanix.idlechoco
         public static string GetPersistentPath(string fileName)
         {
             // For example "UserModel" becomes "<persistentDataPath>/Data/UserModel.bytes".
-            string s = Application.persistentDataPath + "/Data/" + fileName + ".bytes";
-            return s;
+            return Application.persistentDataPath + "/Data/" + fileName + ".bytes";
         }
 
         public static string GetResourcesSavePath(string fileName)
         {
             // An absolute path inside the project's Resources folder, only writable where the
             // project folder exists.
-            string s = UnityEngine.Application.dataPath + "/Resources/Data/" + fileName + ".bytes";
-            return s;
+            return UnityEngine.Application.dataPath + "/Resources/Data/" + fileName + ".bytes";
         }
 
         public static string GetResourcesLoadPath(string fileName)
         {
             // Resources.Load takes a path without extension and relative to a Resources folder.
-            string s = "Data/" + fileName;
-            return s;
+            return "Data/" + fileName;
         }
 
         protected override void DoStart()

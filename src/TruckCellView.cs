@@ -55,7 +55,7 @@ namespace zaltanix.idlechoco
         protected int _truckMaxLevel;
         private float _holdTimeLeft;
         private Coroutine _refreshButtonHoldCoroutine;
-        private bool _hasExitButton;
+        private bool _pointerExitedButton;
         private static bool _isStaticInitialized;
 
         public void SetFarmModel(FarmModel newFarmModel)
@@ -71,7 +71,7 @@ namespace zaltanix.idlechoco
         public void Show()
         {
             gameObject.SetActive(true);
-            _hasExitButton = false;
+            _pointerExitedButton = false;
             StopRefreshButtonHold();
 
             // The colour is shared by all cells, so it is read from the injected library once, by
@@ -246,7 +246,7 @@ namespace zaltanix.idlechoco
         
         public void OnButtonPointerDown()
         {
-            _hasExitButton = false;
+            _pointerExitedButton = false;
             _refreshButtonHoldCoroutine = StartCoroutine(RefreshButtonHold());
         }
 
@@ -257,7 +257,7 @@ namespace zaltanix.idlechoco
 
         public void OnButtonPointerExit()
         {
-            _hasExitButton = true;
+            _pointerExitedButton = true;
             StopRefreshButtonHold();
         }
         
@@ -293,7 +293,7 @@ namespace zaltanix.idlechoco
         {
             // Ignores the click that ends a hold that already repeat-bought, and a click after the
             // pointer left the button.
-            if ((_refreshButtonHoldCoroutine != null && _holdTimeLeft <= 0) || _hasExitButton)   return;
+            if ((_refreshButtonHoldCoroutine != null && _holdTimeLeft <= 0) || _pointerExitedButton)   return;
             
             StopRefreshButtonHold();
             Upgrade();
